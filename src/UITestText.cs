@@ -1,0 +1,12 @@
+using LitEngine.ScriptInterface;
+using LitEngine.UI;
+
+/// <summary>
+/// Adds nothing to UIBase beyond its constructor.
+/// </summary>
+public class UITestText : UIBase
+{
+    public UITestText(UIInterface _parent) : base(_parent)
+    {
+    }
+}
