@@ -937,6 +937,7 @@ public class CarControl : CarBase
 
     void Update()
     {
+        ControlInput();
         // CanShift is computed in Update but read in FixedUpdate, so it lags input by at most one
         // frame.
         CanShift = mShiftDown && NowSpeed > mCarData.mShiftMiniSpeed;

@@ -1,5 +1,4 @@
 using System;
-using Launcher;
 using UnityEngine;
 
 public class StartApp : MonoBehaviour {

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using ScriptProject.Config;
 using ScriptProject.Player;
-using ScriptProject.Game;
-using ScriptProject.Plot;
 
 public class UIEndGame : UIBase 
 {

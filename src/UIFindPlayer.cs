@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ScriptProject.Config;
-using ScriptProject.Game;
-using ScriptProject.Camera;
 using ScriptProject.Player;
 using ScriptProject.Module;
-using ScriptProject.Plot;
 
 
 /// <summary>

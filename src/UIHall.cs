@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ScriptProject.Config;
-using ScriptProject.Plot;
 using ScriptProject.Player;
-using ScriptProject.Game;
 using ScriptProject.Module;
 
 //测试用地图

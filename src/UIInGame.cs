@@ -1,17 +1,13 @@
 using System;
 using LitEngine.ScriptInterface;
-using LitEngine.UI;
 using ScriptProject.Car;
-using ScriptProject.Common;
 using ScriptProject.Module;
 using ScriptProject.Player;
 using ScriptProject.State;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using ScriptProject.Player.Pve;
 using ScriptProject.Config;
-using ScriptProject.GameControl;
 
 /// <summary>
 /// In-race HUD. It binds scene widgets into the human player's PlayerMsgUpdt. Input handlers ignore

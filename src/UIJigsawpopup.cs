@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using LitEngine.ScriptInterface;
-using LitEngine.UI;
 using ScriptProject.Config;
 using ScriptProject.Player;
-using ScriptProject.Player.Pve;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -104,6 +102,7 @@ public partial class UIJigsawpopup : UIBase
         }
 
         // Every refresh returns to the first page and the top of the list.
+        centerOnChild.ResetScroll();
         centerOnChild.SetCurrentPageIndex(0);
         scrollRect.normalizedPosition = new Vector2(0, 1);
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ScriptProject.Config;
 using ScriptProject.Player;
-using ScriptProject.Player.Pve;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -63,7 +62,7 @@ public partial class UIJigsawpopup
                 // is cached too, so later calls go straight to the hidden branch.
                 if (!spriteCache.ContainsKey(sName))
                 {
-                    SpriteArray sa = parentUI.LoadAsset(sName).GetComponent<SpriteArray>();
+                    SpriteArray sa = ((GameObject)parentUI.LoadAsset(sName)).GetComponent<SpriteArray>();
                     spriteCache.Add(sName, sa);
                 }
                 var sprites = spriteCache[sName];

@@ -1,5 +1,4 @@
 using LitEngine.ScriptInterface;
-using LitEngine.UI;
 
 /// <summary>
 /// Reference-counted overlay. Each show adds one, and the parent hides only when hides bring the

@@ -1,6 +1,5 @@
 using LitEngine;
 using LitEngine.ScriptInterface;
-using LitEngine.UI;
 using ScriptProject.Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,7 +29,7 @@ public class UIMain : UIBase
         {
             PlayAudioManager.Volume = 1;
         }
-        sprites = LoadAsset(spritesname).GetComponent<SpriteArray>();
+        sprites = ((GameObject)LoadAsset(spritesname)).GetComponent<SpriteArray>();
     }
 
     protected void OnEnable()

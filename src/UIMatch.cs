@@ -1,6 +1,5 @@
 using LitEngine;
 using LitEngine.ScriptInterface;
-using LitEngine.UI;
 using ScriptProject.Player;
 using ScriptProject.State;
 using UnityEngine;

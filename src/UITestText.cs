@@ -1,5 +1,4 @@
 using LitEngine.ScriptInterface;
-using LitEngine.UI;
 
 /// <summary>
 /// Adds nothing to UIBase beyond its constructor.

@@ -1,5 +1,4 @@
 using LitEngine.ScriptInterface;
-using LitEngine.UI;
 using ScriptProject.Player;
 using UnityEngine.UI;
 using System;

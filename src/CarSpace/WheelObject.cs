@@ -95,8 +95,8 @@ namespace CarSpace {
             // Example: a collider radius of 0.4 gives 0.2 of suspension travel.
             suspensionRange = collider_.radius / 2 * wheelHangDistance;
 
-            // Only types above Middle get a ring of two trails.
-            if (wheeltype_ > WheelType.Middle) {
+            // Only the back wheels (types above kwheel_rightfront) get a ring of two trails.
+            if (wheeltype_ > WheelType.kwheel_rightfront) {
                 mSkidDataList = new SkidData[mSkidMaxCount];
                 Object res = Resources.Load("NewSkid/SkidTrail");
                 for (int i = 0; i < mSkidMaxCount;i++)

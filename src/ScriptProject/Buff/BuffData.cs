@@ -2,7 +2,6 @@ using UnityEngine;
 using LitEngine;
 using ScriptProject.Car;
 using ScriptProject.Config;
-using ScriptProject.UI;
 using UnityEngine.EventSystems;
 
 namespace ScriptProject.Buff

@@ -7,7 +7,6 @@ using ScriptProject.Talent;
 using ScriptProject.Module;
 using LitEngine.ScriptInterface;
 using LitEngine;
-using LitEngine.Fsm;
 
 namespace ScriptProject.Car
 {

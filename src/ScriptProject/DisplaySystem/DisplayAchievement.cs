@@ -1,7 +1,6 @@
 using UnityEngine;
 using ScriptProject.Config;
 using ScriptProject.Player;
-using Utils;
 
 namespace ScriptProject.DisplaySystem
 {

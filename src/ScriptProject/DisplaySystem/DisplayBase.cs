@@ -1,5 +1,4 @@
 using ScriptProject.Config;
-using Utils;
 
 namespace ScriptProject.DisplaySystem
 {

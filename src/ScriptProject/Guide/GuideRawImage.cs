@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LitEngine.UpdateHandle;
 using ScriptProject.Config;
 using ScriptProject.Player;
 

@@ -5,7 +5,7 @@ namespace ScriptProject.Guide
     /// <summary>
     /// Base of every guide step. It holds the config row, the end callback and the guide UI.
     /// </summary>
-    public class GuideView: Utils.BaseObject
+    public class GuideView: BaseObject
     {
         protected Config.GuideConfig.ConfigData guideData;
         protected System.Action endCall;

@@ -4,8 +4,6 @@ using ScriptProject.Car;
 using LitEngine;
 using LitEngine.ScriptInterface;
 using ScriptProject.Config;
-using ScriptProject.UI;
-using ScriptProject.Effect;
 using ScriptProject.AI;
 
 namespace ScriptProject.Module

@@ -6,7 +6,7 @@ namespace ScriptProject.PVE
 	/// <summary>
 	/// PVE小关卡星级条件
 	/// </summary>
-	public sealed class StarCondition : ScriptProject.BaseObject
+	public sealed class StarCondition : BaseObject
     {
 		private Config.PVESecondMapConfig.ConfigData mCfg;
 		private Car.CarPlayerHumen mPlayer;

@@ -1,5 +1,4 @@
 using ScriptProject.Config;
-using ScriptProject.LoadScene;
 
 
 namespace ScriptProject.State

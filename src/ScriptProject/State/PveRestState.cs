@@ -1,8 +1,6 @@
 using UnityEngine;
 using ScriptProject.Player;
 using UnityEngine.SceneManagement;
-using LitEngine.Task;
-using ScriptProject.LoadScene;
 using ScriptProject.Module;
 
 namespace ScriptProject.State

@@ -3,7 +3,7 @@ namespace ScriptProject.State
 	/// <summary>
 	/// 状态基类
 	/// </summary>
-	public abstract class StateBase : ScriptProject.BaseObject
+	public abstract class StateBase : BaseObject
 	{
 		/// <summary>
 		/// The normal order is kst_loading, kst_loadend from LoadEnd, kst_normal from Run, kst_quit

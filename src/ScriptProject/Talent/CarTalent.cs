@@ -1,6 +1,3 @@
-using ScriptProject.Audio;
-using ScriptProject.Import;
-using ScriptProject.Platform;
 
 namespace ScriptProject.Talent
 {
