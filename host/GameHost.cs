@@ -21,8 +21,14 @@ public static class GameHost
     /// </summary>
     public static void Start(string _dataDir, bool _carScene = false)
     {
+        // Each Unity start is a new process: what an earlier start in this process left behind goes.
         Simulation.Reset();
         typeof(AppMain).GetProperty("Main").SetValue(null, null);
+        AppMain.TimeScale = 1;
+        foreach (System.Reflection.FieldInfo f in typeof(ScriptProject.Player.PlayerData).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+        {
+            f.SetValue(null, null);
+        }
         Application.persistentDataPath = Path.GetFullPath(_dataDir);
         LitEngine.Data.DataBase.Reload();
         if (!_carScene)
@@ -150,7 +156,7 @@ public static class GameHost
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
-        foreach (GameObject root in Roots().Where(_r => _r.activeInHierarchy && _r.GetComponentInChildren<UnityEngine.UI.Graphic>() != null))
+        foreach (GameObject root in Roots().Where(_r => _r.activeInHierarchy && (_r.GetComponent<LitEngine.ScriptInterface.UIInterface>() != null || _r.name == "carscene")))
         {
             Print(root.transform, root.name, sb);
         }

@@ -25,7 +25,7 @@ namespace LitEngine
         public static void InitGameCore(UseScriptType _type, string _appname)
         {
             sScripts = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == _appname) ?? Assembly.Load(_appname);
-            LoaderManager.ResPath.GetType();
+            _ = LoaderManager.ResPath; // runs LoaderManager's static constructor, which serves Resources.Load
         }
 
         public static object GetScriptObject(string _classname) => CreateScript(_classname);

@@ -88,7 +88,7 @@ namespace LitEngine
         // Calls queued for a later frame (asynchronous loads).
         static readonly List<(int, Action)> sLater = new List<(int, Action)>();
 
-        internal static void Later(Action _call) { Instance.GetType(); sLater.Add((Time.frameCount, _call)); }
+        internal static void Later(Action _call) { _ = Instance; sLater.Add((Time.frameCount, _call)); }
 
         internal static void RunLater()
         {

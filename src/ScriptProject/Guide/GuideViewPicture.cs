@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace ScriptProject.Guide
 {
@@ -10,7 +11,8 @@ namespace ScriptProject.Guide
     {
         protected float clickInterval = 2.0f;
         protected float clickTimer;
-        protected List<GameObject> mPages = new List<GameObject>();
+        protected List<GameObject> mClones = new List<GameObject>();
+        protected List<Toggle> mPoints = new List<Toggle>();
 
         public GuideViewPicture(UIGuide ui, Config.GuideConfig.ConfigData newData, System.Action newEndCall) : base(ui, newData, newEndCall)
         {
@@ -18,8 +20,8 @@ namespace ScriptProject.Guide
         }
 
         /// <summary>
-        /// Clones the page template (ptemp) into the pager content (spcontent) once per resource,
-        /// with an instance of that resource inside, then pages back to the first picture.
+        /// Per resource: a page cloned from scrolltemp into the pager content (spcontent) with an
+        /// instance of the resource inside, and a page point cloned from ptemp into layerpoint.
         /// </summary>
         public override void Show()
         {
@@ -27,18 +29,33 @@ namespace ScriptProject.Guide
             clickTimer = Time.realtimeSinceStartup;
             for (int i = 0; i < guideData.resnames.Length; i++)
             {
-                GameObject page = GameObject.Instantiate(UiParent.ptemp);
+                GameObject page = GameObject.Instantiate(UiParent.scrolltemp);
                 page.transform.SetParent(UiParent.spcontent.transform, false);
                 page.SetActive(true);
                 GameObject picture = GameObject.Instantiate((GameObject)LoadAsset(guideData.resnames[i]));
                 picture.transform.SetParent(page.transform, false);
-                mPages.Add(page);
+                mClones.Add(page);
+                GameObject point = GameObject.Instantiate(UiParent.ptemp);
+                point.transform.SetParent(UiParent.layerpoint.transform, false);
+                point.SetActive(true);
+                mClones.Add(point);
+                mPoints.Add(point.GetComponent<Toggle>());
             }
             UiParent.mask.SetActive(true);
             UiParent.sprites.SetActive(true);
             UiParent.sceneclick.SetActive(true);
             UiParent.centerOnChild.ResetScroll();
             UiParent.centerOnChild.SetCurrentPageIndex(0);
+            ShowPoint();
+        }
+
+        protected void ShowPoint()
+        {
+            int page = UiParent.centerOnChild.GetCurrentPageIndex();
+            for (int i = 0; i < mPoints.Count; i++)
+            {
+                mPoints[i].isOn = i == page;
+            }
         }
 
         /// <summary>
@@ -51,21 +68,24 @@ namespace ScriptProject.Guide
             if (UiParent.centerOnChild.GetCurrentPageIndex() < UiParent.centerOnChild.GetTotalPages() - 1)
             {
                 UiParent.centerOnChild.ToRight();
+                ShowPoint();
                 return;
             }
             endCall();
         }
 
         /// <summary>
-        /// The pages are removed at once, so the next step's pager counts only its own pages.
+        /// The pages and points are removed at once, so the next step's pager counts only its own
+        /// pages.
         /// </summary>
         public override void Dispose()
         {
-            for (int i = 0; i < mPages.Count; i++)
+            for (int i = 0; i < mClones.Count; i++)
             {
-                GameObject.DestroyImmediate(mPages[i]);
+                GameObject.DestroyImmediate(mClones[i]);
             }
-            mPages.Clear();
+            mClones.Clear();
+            mPoints.Clear();
             base.Dispose();
         }
     }
