@@ -160,6 +160,10 @@ public static class GameHost
         {
             Print(root.transform, root.name, sb);
         }
+        foreach (GameObject car in Roots().Where(_r => _r.activeInHierarchy && _r.GetComponentInChildren<Rigidbody>() != null))
+        {
+            sb.AppendLine(car.name + " at " + car.GetComponentInChildren<Rigidbody>().transform.position);
+        }
         AudioSource music = PlayAudioManager.MusicSource;
         sb.AppendLine("music: " + (music != null && music.isPlaying ? music.clip.name : "none") + " volume " + PlayAudioManager.Volume);
         return sb.ToString();

@@ -37,7 +37,8 @@ public class TestScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        mCarDatas = new ExcelCarData();
+        mCarConfig = new ExcelCarConfig();
     }
     // Update is called once per frame
     void Update()

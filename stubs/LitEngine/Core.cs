@@ -8,11 +8,6 @@ using System.Runtime.ExceptionServices;
 using UnityEngine;
 using LitEngine.UpdateSpace;
 
-namespace LitEngine.UI { }
-namespace LitEngine.Fsm { }
-namespace LitEngine.Task { }
-namespace LitEngine.UpdateHandle { }
-
 namespace LitEngine
 {
     public enum UseScriptType { System, CSharp }

@@ -23,7 +23,7 @@ namespace ScriptProject.Guide
             if (guideData.resnames.Length != 0)
             {
                 string resName = guideData.resnames[0];
-                GameObject go = (GameObject) LoadAsset(resName);
+                GameObject go = (GameObject) GameObject.Instantiate(LoadAsset(resName));
                 rectTrans = go.GetComponent<RectTransform>();
                 if(rectTrans==null)
                     rectTrans = go.AddComponent<RectTransform>();
@@ -54,6 +54,7 @@ namespace ScriptProject.Guide
 
         public override void Dispose()
         {
+            GameObject.Destroy(rectTrans.gameObject);
             base.Dispose();
         }
     }

@@ -94,7 +94,8 @@ namespace ScriptProject.Player
 			var table = DataBase.Data.AddTable(AchievementData.kTable);
 			foreach (var data in mDatas.Values)
 			{
-				data.SetData(table.AddRow(data.Id.ToString()));
+				// Achievements with no progress yet are not written.
+				if (data.isSelfDone || data.isChildrenDone) data.SetData(table.AddRow(data.Id.ToString()));
 			}
 		}
 	}

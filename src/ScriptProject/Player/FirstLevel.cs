@@ -29,8 +29,8 @@ namespace ScriptProject.Player
 		/// </summary>
 		public int StarCount { get; private set; }
 		/// <summary>
-		/// 拼图碎片: bit i set = jigsaw piece i earned. Piece 3*j+b is star bit b of the chapter's
-		/// stage j (its position in secendmaps), so each star won shows one piece.
+		/// 拼图碎片: bit i set = jigsaw piece i earned, by finishing the chapter's stage i (its
+		/// position in secendmaps) at least once.
 		/// </summary>
 		public int PhotoSigns { get; private set; }
 

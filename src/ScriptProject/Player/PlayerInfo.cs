@@ -49,12 +49,9 @@ namespace ScriptProject.Player
 			PlayerData.Save();
 		}
 
-		/// <summary>
-		/// Only an owned car can be used; any other id is ignored.
-		/// </summary>
 		public void SetUsedCar(int _carid)
 		{
-			if (PlayerData.CarsData.ContainsKey(_carid)) Carid = _carid;
+			Carid = _carid;
 		}
 
 		public override void UpdateData()

@@ -170,7 +170,7 @@ namespace ScriptProject.Player
 				var level = GetSecondLevel(cfg.secendmaps[i]);
 				if (level == null) continue;
 				stars += level.StarCount;
-				signs |= (level.Stars & 7) << (3 * i);
+				if (level.FinishedCount > 0) signs |= 1 << i;
 			}
 			FirstLevel first = GetFirstLevel(_mainid);
 			if (first == null)
