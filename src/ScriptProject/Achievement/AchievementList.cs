@@ -28,12 +28,12 @@ namespace ScriptProject.Achievement
 
        public  void CalculationAchievement(object _object = null)
         {
-            int count = undoneList.Count;
-            // Iterates backwards because a completing item removes itself from undoneList through
-            // DoneAchievement during this loop.
-            for (int i = count-1; i >=0; i--)
+            // Walks a copy: a completing item removes itself, and the parents it completes, from
+            // undoneList through DoneAchievement during this loop.
+            List<AchievementObject> list = new List<AchievementObject>(undoneList);
+            for (int i = list.Count-1; i >=0; i--)
             {
-                undoneList[i].CalculationAchievement(_object);
+                list[i].CalculationAchievement(_object);
             }
         }
 
