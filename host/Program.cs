@@ -8,6 +8,8 @@ public static class Program
     {
         int d = Array.IndexOf(_args, "--data");
         GameHost.Start(d >= 0 ? _args[d + 1] : "savedata", Array.IndexOf(_args, "--carscene") >= 0);
+        // A second of frames, so the first screen is up before the first command.
+        GameHost.Wait(1);
         Console.WriteLine(GameHost.Help);
         string line;
         while ((line = Console.ReadLine()) != null)
