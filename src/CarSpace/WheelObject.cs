@@ -3,7 +3,7 @@ using UnityEngine;
 namespace CarSpace {
     /// <summary>
     /// Player car wheel. It probes the ground in FixedUpdate and applies suspension, steering and
-    /// spin in Update. Wheel types above Middle also draw skid trails.
+    /// spin in Update. The back wheels also draw skid trails.
     /// </summary>
     public class WheelObject {
         protected float mMaxRadius;

@@ -24,11 +24,11 @@ public static class DLog
     }
 }
 
-/// <summary>Appends the Unity log messages of the saved types (errors, warnings, exceptions; more by request) to log.txt in the data folder.</summary>
+/// <summary>Appends the Unity log messages of the saved types (errors and exceptions; more by request) to log.txt in the data folder.</summary>
 public static class LogToFile
 {
     static bool sOn;
-    static readonly HashSet<LogType> sTypes = new HashSet<LogType> { LogType.Error, LogType.Assert, LogType.Warning, LogType.Exception };
+    static readonly HashSet<LogType> sTypes = new HashSet<LogType> { LogType.Error, LogType.Exception };
 
     public static void InitLogCallback()
     {

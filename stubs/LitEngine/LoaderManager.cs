@@ -20,11 +20,10 @@ namespace LitEngine
 
         static readonly Dictionary<string, UnityEngine.Object> sAssets = new Dictionary<string, UnityEngine.Object>();
         static GameObject sHolder;
-        static string sScene;
 
         static LoaderManager()
         {
-            Resources.Provider = (p, t) => LoadAsset(Path.HasExtension(p) ? p : p + ".prefab");
+            Resources.Provider = (p, t) => LoadAsset(p + ".prefab");
         }
 
         public static byte[] LoadConfigFile(string _filename)
@@ -42,7 +41,7 @@ namespace LitEngine
             switch (Path.GetExtension(path).ToLowerInvariant())
             {
                 case ".prefab": o = BuildView(path); break;
-                case ".wav": case ".ogg": case ".mp3": o = New<AudioClip>(name); break;
+                case ".wav": case ".ogg": o = New<AudioClip>(name); break;
                 case ".mixer": o = new AudioMixer(File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0).ToArray()) { name = name }; break;
                 default: return null;
             }
@@ -54,16 +53,14 @@ namespace LitEngine
         public static void LoadAssetAsync(string _key, string _AssetsName, Action<string, object> _callback) =>
             GameUpdateManager.Later(() => _callback?.Invoke(_key, LoadAsset(_AssetsName)));
 
-        /// <summary>Engine scenes are not written: loading one only records its name.</summary>
+        /// <summary>Engine scenes are not written: loading one does nothing.</summary>
         public static bool LoadScene(string _scenename)
         {
-            sScene = _scenename;
             return true;
         }
 
         public static bool LoadSceneAsync(string _scenename, Action _FinishdCall)
         {
-            sScene = _scenename;
             GameUpdateManager.Later(() => _FinishdCall?.Invoke());
             return true;
         }
@@ -85,7 +82,7 @@ namespace LitEngine
         }
 
         #region views
-        static readonly string[] sSpaces = { "", "UnityEngine.", "UnityEngine.UI.", "UnityEngine.EventSystems.", "LitEngine.ScriptInterface.", "LitEngine." };
+        static readonly string[] sSpaces = { "", "UnityEngine.", "UnityEngine.UI.", "UnityEngine.EventSystems.", "LitEngine.ScriptInterface." };
 
         static Type ViewType(string _name) =>
             sSpaces.Select(s => GameCore.FindType(s + _name)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t))
@@ -105,7 +102,7 @@ namespace LitEngine
             foreach (string line in File.ReadAllLines(_path))
             {
                 string text = line.Trim();
-                if (text.Length == 0 || text.StartsWith("#")) continue;
+                if (text.Length == 0) continue;
                 int depth = line.Length - line.TrimStart(' ').Length;
                 string[] specs = text.Split(" | ");
                 GameObject go = new GameObject(specs[0].Trim());
@@ -126,11 +123,7 @@ namespace LitEngine
             switch (key)
             {
                 case "@off": _go.SetActive(false); return;
-                case "@tag": _go.tag = arg; return;
-                case "@layer": _go.layer = int.Parse(arg); return;
                 case "@pos": tr.localPosition = Helper.Vector3Format(arg); return;
-                case "@rot": tr.localRotation = Quaternion.Euler(Helper.Vector3Format(arg)); return;
-                case "@scale": tr.localScale = Helper.Vector3Format(arg); return;
             }
             Type type = ViewType(key);
             Component comp = type.IsInstanceOfType(tr) ? tr : _go.AddComponent(type);
@@ -141,10 +134,7 @@ namespace LitEngine
                 case Button _: _go.AddComponent<ViewCall>().mSpec = arg; break;
                 case EventTrigger _: _go.AddComponent<ViewCall>().mSpec = "=" + arg; break;
                 case Text x: x.text = arg; break;
-                case Image x: x.sprite = New<Sprite>(arg); break;
                 case Toggle x: x.isOn = arg.Trim() == "on"; break;
-                case Dropdown x: foreach (string o in arg.Split(',')) x.options.Add(new Dropdown.OptionData(o.Trim())); break;
-                case Rigidbody x: x.mass = Number(arg); break;
                 case SphereCollider x: x.radius = Number(arg); break;
                 case SpriteArray x: x.mSprites.AddRange(arg.Split(',').Select(n => New<Sprite>(n.Trim()))); break;
                 default:
@@ -153,8 +143,7 @@ namespace LitEngine
                         FieldInfo f = type.GetField(kv[0].Trim(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                             ?? throw new ArgumentException("view: " + key + " has no field " + kv[0]);
                         string v = kv[1].Trim();
-                        if (v.StartsWith("/")) _late.Add(() => f.SetValue(comp, Ref(_root.transform.Find(v.Substring(1)), f.FieldType)));
-                        else f.SetValue(comp, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType, CultureInfo.InvariantCulture));
+                        _late.Add(() => f.SetValue(comp, Ref(_root.transform.Find(v.Substring(1)), f.FieldType)));
                     }
                     break;
             }
@@ -186,7 +175,7 @@ namespace LitEngine
             }
             foreach (string[] kv in mSpec.Substring(1).Split(';').Select(p => p.Split('=', 2)))
             {
-                EventTrigger.Entry e = new EventTrigger.Entry { eventID = Enum.Parse<EventTriggerType>(kv[0].Trim()), callback = new EventTrigger.TriggerEvent() };
+                EventTrigger.Entry e = new EventTrigger.Entry { eventID = Enum.Parse<EventTriggerType>(kv[0].Trim()) };
                 e.callback.AddPersistentListener(Caller(kv[1]));
                 GetComponent<EventTrigger>().triggers.Add(e);
             }

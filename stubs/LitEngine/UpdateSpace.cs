@@ -29,10 +29,9 @@ namespace LitEngine.UpdateSpace
 
     public class UpdateObject : UpdateBase
     {
-        readonly string mKey;
         readonly Action mAction;
 
-        public UpdateObject(string _key, Action _action) { mKey = _key; mAction = _action; }
+        public UpdateObject(string _key, Action _action) { mAction = _action; }
 
         public List<UpdateBase> Owner { get; set; }
 
@@ -40,7 +39,6 @@ namespace LitEngine.UpdateSpace
         public void UnRegToOwner() { Owner?.Remove(this); }
 
         protected override void Run() => mAction?.Invoke();
-        public override string ToString() => mKey;
     }
 }
 

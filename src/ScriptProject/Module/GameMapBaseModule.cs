@@ -12,8 +12,8 @@ namespace ScriptProject.Module
 	/// </summary>
 	public abstract class GameMapBaseModule : BaseModule
 	{
-		public const string cUIInGame = "uiingame.prefab";
-		public const string cUIEndGame = "uiendgame.prefab";
+		protected const string cUIInGame = "uiingame.prefab";
+		protected const string cUIEndGame = "uiendgame.prefab";
 		protected const string cMusicKey = "mapmusic";
 		/// <summary>
 		/// Seconds of the start countdown, and of the end countdown after the first car finishes.
@@ -22,7 +22,7 @@ namespace ScriptProject.Module
 		protected const float cEndCount = 10f;
 		protected const string cGoText = "GO";
 
-		public enum RaceState
+		protected enum RaceState
 		{
 			kNone,
 			kStartCount,
@@ -42,13 +42,13 @@ namespace ScriptProject.Module
 		public int SceneBuffid { get { return Map.Mapcfg.sbfid; } }
 		public BaseModule IngameModule { get { return mInGame; } }
 		public UIInGame InGameUI { get; protected set; }
-		public UIEndGame EndGameUI { get; protected set; }
-		public RaceState State { get; protected set; }
+		protected UIEndGame EndGameUI { get; set; }
+		protected RaceState State { get; set; }
 
 		/// <summary>
 		/// Players in the order they finished.
 		/// </summary>
-		public List<CarPlayer> FinishedList { get; protected set; }
+		protected List<CarPlayer> FinishedList { get; set; }
 
 		protected InGameModule mInGame;
 		protected float mTimer;
@@ -255,7 +255,7 @@ namespace ScriptProject.Module
 		/// <summary>
 		/// Self's place: its rank when it finished, else last.
 		/// </summary>
-		public int SelfPlace
+		protected int SelfPlace
 		{
 			get { return Self.IsFinished ? Self.Carctl.NowRank : PlayerCount; }
 		}

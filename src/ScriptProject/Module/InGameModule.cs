@@ -15,7 +15,7 @@ namespace ScriptProject.Module
 		/// Set by the map while the cars race.
 		/// </summary>
 		public bool IsRacing { get; set; }
-		public bool IsPaused { get; protected set; }
+		protected bool IsPaused { get; set; }
 
 		/// <summary>
 		/// Racing and not paused: the HUD's buttons work only then.

@@ -11,15 +11,11 @@ namespace ScriptProject.Player
 	{
 		public CarTalentData(CarTalentConfig.ConfigData _cfg)
 		{
-			id = _cfg.id;
 			type = (TalentType)_cfg.talenttype;
-			level = _cfg.talentlevel;
 			value = _cfg.talentvalue;
 		}
 
-		public int id { get; private set; }
 		public TalentType type { get; private set; }
-		public int level { get; private set; }
 		public float value { get; private set; }
 	}
 

@@ -13,7 +13,7 @@ namespace ScriptProject.Player
 		/// <summary>
 		/// 初始赛车
 		/// </summary>
-		public const int kStartCarId = 1;
+		private const int kStartCarId = 1;
 
 		public int Playerid { get; private set; }
 		/// <summary>

@@ -207,7 +207,7 @@ namespace ScriptProject.Player
 		/// Joined by '|' any one must hold (kOr), by '&amp;' all (kAnd). Empty or "0" = no rule.
 		/// E.g. "1&amp;2" with [3,4]: stage 3 finished and 4 stars in all.
 		/// </summary>
-		public bool IsUnlock(string _types, int[] _values)
+		bool IsUnlock(string _types, int[] _values)
 		{
 			if (string.IsNullOrEmpty(_types)) return true;
 			var relation = _types.IndexOf('&') >= 0 ? UnlockLevelRelationship.kAnd : UnlockLevelRelationship.kOr;

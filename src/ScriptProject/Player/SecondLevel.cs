@@ -11,7 +11,7 @@ namespace ScriptProject.Player
 		/// <summary>
 		/// UseTime of a stage never finished; QuestValue reads the same value for no record.
 		/// </summary>
-		public const float kNoTime = 99999f;
+		private const float kNoTime = 99999f;
 
 		public SecondLevel(int _id)
 		{
