@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public static class GameHost
 {
-    public const string Help = "commands: click PATH | down PATH | up PATH | key NAME | keyup NAME | pick PATH N | wait SECONDS | screen | quit";
+    public const string Help = "commands: click PATH | down PATH | up PATH | key NAME | keyup NAME | pick PATH N | wait SECONDS | screen | pause | resume | quit";
 
     /// <summary>
     /// Starts the game as Unity would: a fresh frame loop, the data folder set, then the first
@@ -142,8 +142,12 @@ public static class GameHost
             case "quit":
                 Simulation.SendMessageToAll("OnApplicationQuit");
                 break;
+            case "pause":
+            case "resume":
+                Simulation.SendMessageToAll("OnApplicationPause", words[0] == "pause");
+                break;
             default:
-                return Help;
+                return Help + Environment.NewLine;
         }
         Simulation.Step();
         return string.Empty;

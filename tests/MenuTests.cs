@@ -30,6 +30,24 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void PauseAndResumeReachTheAnalyticsService()
+    {
+        Start();
+        System.Collections.Generic.List<string> sent = new System.Collections.Generic.List<string>();
+        UnityEngine.Application.LogCallback log = (_text, _stack, _type) => sent.Add(_text);
+        UnityEngine.Application.logMessageReceived += log;
+        try
+        {
+            Do("wait 1", "pause", "resume");
+        }
+        finally
+        {
+            UnityEngine.Application.logMessageReceived -= log;
+        }
+        Assert.Equal(new[] { "[Umeng stand-in] onPause", "[Umeng stand-in] onResume" }, sent.FindAll(_t => _t.StartsWith("[Umeng stand-in] on")));
+    }
+
+    [Fact]
     public void SoundToggleIsSavedAndAppliedOnNextStart()
     {
         Start();
