@@ -62,6 +62,7 @@ public class AICtlBase : CarBase
     {
         base.Rest();
 
+        AIileage        = 0;
         mNowPoint       = mPoints[0];
         mNextPoint      = mPoints[mNowPoint.nextid];
 

@@ -177,9 +177,9 @@ public class CarControl : CarBase
     {
         //计算所有贝塞尔点
         List<Vector3> allbess = new List<Vector3>();
-        // Each curve uses four map points, and the last of them is the first of the next curve.
-        // Point stid + 3 must exist for every curve.
-        int clCount = mMCL.Count / 3;
+        // Each curve uses four map points, and the last of them is the first of the next curve,
+        // so n points make (n - 1) / 3 curves.
+        int clCount = (mMCL.Count - 1) / 3;
         int stid = 0;
         for (int i = 0; i < clCount; i++)
         {
@@ -538,7 +538,7 @@ public class CarControl : CarBase
         {
             // The yaw axis is tilted back by mTurnLength along forward, so the car pivots as if
             // turning around a point off its centre.
-            PhysicsBody.Rotate(PhysicsBody.up - mCarData.mTurnLength * Vector3.forward
+            PhysicsBody.Rotate(Vector3.up - mCarData.mTurnLength * Vector3.forward
                 , mNowAngle, Space.Self);
         }
 
@@ -1003,6 +1003,8 @@ public class CarControl : CarBase
 
     void OnDestroy()
     {
+        if (partTrans != null)
+            Destroy(partTrans.gameObject);
         LoaderManager.ReleaseAsset(smorkResName);
         LoaderManager.ReleaseAsset(mSkidSoundName);
         LoaderManager.ReleaseAsset(mDevSoundName);

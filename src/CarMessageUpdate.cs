@@ -28,7 +28,7 @@ public class CarMessageUpdate : MonoBehaviour {
     public GameObject powerEffect { get; set; }
     public Image PowerBar { get; set; }
     public Image[] PowerTag { get; set; }
-    private const string kSpeedstr = "{0}.<size=25>{1}</size>  km/h";
+    private const string kSpeedstr = "{0}.<size=25>{1:d2}</size>  km/h";
     private const string kLeftTopstr = "{0}  /  {1}";
 
     public int mMaxcircle;

@@ -54,6 +54,9 @@ public class DisPlayManager : BaseManager
                 break;
         }
 
+        // Types without a window class add nothing.
+        if (window == null) return;
+
         // Groups are created on first use, keyed by the same showKey as the config.
         if (!groupList.ContainsKey(_showKey)) groupList.Add(_showKey, new DisplayGroup(_showKey));
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using CarSpace;
 using LitEngine;
@@ -76,7 +77,7 @@ public class ExcelCarData {
 	private void AddCarData(BinaryReader _reader)
 	{
         CarData cardata = new CarData();
-		// Every number is stored as text and parsed with the current culture's number format.
+		// Every number is stored as text; decimals always use a dot, whatever the device locale.
 		cardata.mId = int.Parse(_reader.ReadString());
 		cardata.mMaxGearNumber = int.Parse(_reader.ReadString());
 		// Both comma lists must hold at least mMaxGearNumber items; extras are ignored. Example:
@@ -87,7 +88,7 @@ public class ExcelCarData {
 		string nGearSpeed = _reader.ReadString (); ;
 		string[] nGearSpeedArray = nGearSpeed.Split (',');
 		for (int i = 0; i < cardata.mMaxGearNumber; i++) {
-			cardata.mGearSpeeds[i] = float.Parse(nGearSpeedArray[i]);
+			cardata.mGearSpeeds[i] = float.Parse(nGearSpeedArray[i], CultureInfo.InvariantCulture);
 		}
 		#endregion
 
@@ -95,33 +96,33 @@ public class ExcelCarData {
 		string[] nAddSpeedArray = nAddSpeed.Split (',');
 
         for (int i = 0; i < cardata.mMaxGearNumber; i++) {
-            cardata.mAddSpeeds[i] = float.Parse(nAddSpeedArray[i]);
+            cardata.mAddSpeeds[i] = float.Parse(nAddSpeedArray[i], CultureInfo.InvariantCulture);
         }
 		#region 车技能
 
-		cardata.mMaxSpeed = float.Parse(_reader.ReadString());
-		cardata.mRotLoseSpeedPart = float.Parse(_reader.ReadString());
-		cardata.mMaxAngle = float.Parse(_reader.ReadString());
-		cardata.mSteerSpeed = float.Parse(_reader.ReadString());
-		cardata.mSteerRestSpeed = float.Parse(_reader.ReadString());
-		cardata.mHightSpeedMaxAngle = float.Parse(_reader.ReadString());
-		cardata.mHightSpeedStartPart = float.Parse(_reader.ReadString());
+		cardata.mMaxSpeed = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mRotLoseSpeedPart = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mMaxAngle = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mSteerSpeed = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mSteerRestSpeed = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mHightSpeedMaxAngle = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mHightSpeedStartPart = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
 		#endregion
 
 		#region 车漂移
-		cardata.mShiftAngleStartTime = float.Parse(_reader.ReadString());
-		cardata.mShiftToMaxAngleTime = float.Parse(_reader.ReadString());
-		cardata.mShiftMiniSpeed = float.Parse(_reader.ReadString());
-		cardata.mShiftMaxAngle = float.Parse(_reader.ReadString());
-		cardata.mShiftMaxAngleOfSpeedToForward = float.Parse(_reader.ReadString());
-		cardata.mForwarAnglePartOfShift = float.Parse(_reader.ReadString());
-		cardata.mAutoShiftAngle = float.Parse(_reader.ReadString());
-		cardata.mShiftSteerRestSpeed = float.Parse(_reader.ReadString());
-		cardata.mReShiftGoodTimeMin = float.Parse(_reader.ReadString());
-		cardata.mReShiftGoodTimeMax = float.Parse(_reader.ReadString());
+		cardata.mShiftAngleStartTime = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mShiftToMaxAngleTime = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mShiftMiniSpeed = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mShiftMaxAngle = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mShiftMaxAngleOfSpeedToForward = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mForwarAnglePartOfShift = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mAutoShiftAngle = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mShiftSteerRestSpeed = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mReShiftGoodTimeMin = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
+		cardata.mReShiftGoodTimeMax = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
 		#endregion
 
-		cardata.mTurnLength = float.Parse(_reader.ReadString());
+		cardata.mTurnLength = float.Parse(_reader.ReadString(), CultureInfo.InvariantCulture);
 		// A duplicate id throws here, which ends loading of the rest of the file.
 		mDic.Add(cardata.mId, cardata);
 

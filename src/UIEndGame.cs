@@ -194,7 +194,7 @@ public class UIEndGame : UIBase
         int hm = (int)maxSpeed;
         int decm = (int)((maxSpeed - hm) * 100);
 
-        mTopSpeed.text = string.Format($"{hm}.<size=30>{decm}</size>  km/h");
+        mTopSpeed.text = string.Format($"{hm}.<size=30>{decm:d2}</size>  km/h");
         if (pvpMapData == null || pvpMapData.MaxSpeed > pvpMapData.LastMaxSpeed)
         {
             topSpeedRecord.gameObject.SetActive(true);

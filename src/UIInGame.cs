@@ -233,6 +233,10 @@ public class UIInGame : UIBase
 
     protected void ResetBtn()
     {
+        if (false == module.IsNormal)
+        {
+            return;
+        }
         if (mPlayer != null)
         {
             mPlayer.PlayerCtl.RolloverRest();

@@ -25,6 +25,7 @@ public class UILoading : UIBase
 
     protected override void HideSelf(bool _autorelease = false)
     {
+        if (!mIsshow) return;
         mShowCount--;
         if (mShowCount <= 0 && mIsshow)
         {

@@ -76,6 +76,7 @@ public class UUICenterOnChild : MonoBehaviour, IBeginDragHandler,IEndDragHandler
     public void OnEndDrag(PointerEventData eventData)
     {
         isDrag = false;
+        if (pageArray.Length == 0) return;
         float posX = scrollRect.horizontalNormalizedPosition;
 		int index = 0;
 		float offset = Mathf.Abs(pageArray[index] - posX);

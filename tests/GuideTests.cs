@@ -116,6 +116,16 @@ public class GuideTests : GameTest
     }
 
     [Fact]
+    public void ButtonStepWithoutItsButtonWaitsOnTheMask()
+    {
+        Start();
+        Do("wait 1", "click uimain.prefab/btnpve");
+        Assert.True(Guide.ShowGuide("main"));
+        string s = Do("wait 1", "click uiguide.prefab/sceneclick", "wait 1", "click uiguide.prefab/sceneclick");
+        Assert.True(Shows(s, "uiguide.prefab/mask") && !s.Contains("btnmatch(Clone)"));
+    }
+
+    [Fact]
     public void AchievementsCompleteWithTheirChildrenAndSurviveARestart()
     {
         Start();
@@ -164,10 +174,11 @@ public class GuideTests : GameTest
         DisPlayManager displays = AppMain.Get<DisPlayManager>();
         displays.Add(DisplayWindowType.Achievement, "uimain.prefab", 3);
         displays.Add(DisplayWindowType.Achievement, "uientrance.prefab", 4);
+        displays.Add(DisplayWindowType.Quest, "uimain.prefab");
         var groups = (Dictionary<string, DisplayGroup>)typeof(DisPlayManager).GetField("groupList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(displays);
         FieldInfo shown = typeof(DisplayBase).GetField("isShow", BindingFlags.NonPublic | BindingFlags.Instance);
         DisplayBase waiting = groups["uientrance.prefab"][0];
-        Assert.True((bool)shown.GetValue(groups["uimain.prefab"][0]));
+        Assert.True((bool)shown.GetValue(groups["uimain.prefab"][0]) && groups["uimain.prefab"].Count == 1);
         Assert.False((bool)shown.GetValue(waiting));
         Do("click uimain.prefab/btnpve");
         Assert.True((bool)shown.GetValue(waiting));

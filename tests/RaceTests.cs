@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Text.Json;
 using UnityEngine;
@@ -19,6 +20,11 @@ public class RaceTests : GameTest
     static CarControl Car()
     {
         return GameHost.Find("Player-1000/Meshes").GetComponent<CarControl>();
+    }
+
+    static Camera View()
+    {
+        return GameHost.Find("CarCamera").GetComponent<Camera>();
     }
 
     static float Fill(string _path)
@@ -51,7 +57,7 @@ public class RaceTests : GameTest
         s = Do("wait 5");
         Assert.DoesNotContain(Hud + "srecount", s);
         Assert.Contains(Hud + "lefttop/pos/posnum \"", s);
-        Assert.DoesNotContain("speed/value \"0.<size=25>0</size>", s);
+        Assert.DoesNotContain("speed/value \"0.<size=25>00</size>", s);
         Assert.True(Fill(Hud + "simplemap/map/valuebar") > 0);
         // Screen buttons steer and drift; a drift stores power; the nitrogen button spends it.
         float y = Car().PhysicsBody.eulerAngles.y;
@@ -93,7 +99,7 @@ public class RaceTests : GameTest
         Assert.DoesNotContain(Hud + "srecount", Do("wait 3.5"));
         s = Do("click " + Hud + "btnpause", "click " + Hud + "pauseinterface/btnrestart", "wait 1");
         Assert.True(Shows(s, Hud + "srecount \"3\""));
-        Assert.True(Shows(s, Hud + "speed/value \"0.<size=25>0</size>  km/h\""));
+        Assert.True(Shows(s, Hud + "speed/value \"0.<size=25>00</size>  km/h\""));
         s = Do("wait 5", "click " + Hud + "btnpause", "click " + Hud + "pauseinterface/btnquit", "wait 1");
         Assert.True(Shows(s, Stage + "1/back/stagenum \"1-1\""));
         Assert.Equal(1f, AppMain.TimeScale);
@@ -133,6 +139,8 @@ public class RaceTests : GameTest
         Do("key Space", "keyup Space");
         Assert.Equal(power - 1000, Car().NowPower, 50f);
         Assert.True(Car().mBuffAddMaxsp > 0);
+        Do("wait 1");
+        Assert.InRange(View().fieldOfView, 61, 90);
         Do("wait 1", "key E", "keyup E");
         Assert.True(Car().NowSpeed < 1);
     }
@@ -194,6 +202,30 @@ public class RaceTests : GameTest
         Assert.DoesNotContain("unlocktag", s);
         Assert.Equal(7, Saved("PveSecondLevel", "Stars", "1").GetInt32());
         Assert.Equal(2, Saved("PveSecondLevel", "FinishedCount", "1").GetInt32());
+    }
+
+    [Fact]
+    public void CommaDecimalLocaleReadsTheSameCarAndCameraData()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Start();
+            Do(Pve);
+            Do("wait 5");
+            Assert.True(Vector3.Distance(View().transform.position, Car().transform.position) < 6);
+            Start(true);
+            Do("pick carscene/cars 1", "wait 1");
+            Assert.Equal(8.4f, GameHost.Find("p_car_2(Clone)/Meshes").GetComponent<CarControl>().mCarData.mGearSpeeds[0]);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using LitEngine;
 using LitEngine.IO;
 using LitEngine.XmlLoad;
 using System;
+using System.Globalization;
 using System.Security;
 using System.Text;
 using UnityEngine;
@@ -85,24 +86,23 @@ namespace CarCameraSpace
             SecurityElement FieldView= normaldata.SearchForChildByTag("FieldView");
             SecurityElement LookPostion = normaldata.SearchForChildByTag("LookPostion");
 
-            // float.Parse uses the current culture, so the decimal separator in the file must
-            // match it.
-            mRotationDampingMax = float.Parse(Rot.Attribute("RotationDampingMax"));
-            mRotationDampingMin = float.Parse(Rot.Attribute("RotationDampingMin"));
-            mRotationDampAngleMax = float.Parse(Rot.Attribute("RotationDampAngleMax"));
+            // The file always writes dots, so it is parsed the same on every device locale.
+            mRotationDampingMax = float.Parse(Rot.Attribute("RotationDampingMax"), CultureInfo.InvariantCulture);
+            mRotationDampingMin = float.Parse(Rot.Attribute("RotationDampingMin"), CultureInfo.InvariantCulture);
+            mRotationDampAngleMax = float.Parse(Rot.Attribute("RotationDampAngleMax"), CultureInfo.InvariantCulture);
 
-            mFreeHeightFly = float.Parse(FreeHeight.Attribute("FreeHeightFly"));
-            mFreeHeightMin = float.Parse(FreeHeight.Attribute("FreeHeightMin"));
-            mFreeHeightMax = float.Parse(FreeHeight.Attribute("FreeHeightMax"));
-            mFreeHeightSpeed = float.Parse(FreeHeight.Attribute("FreeHeightSpeed"));
+            mFreeHeightFly = float.Parse(FreeHeight.Attribute("FreeHeightFly"), CultureInfo.InvariantCulture);
+            mFreeHeightMin = float.Parse(FreeHeight.Attribute("FreeHeightMin"), CultureInfo.InvariantCulture);
+            mFreeHeightMax = float.Parse(FreeHeight.Attribute("FreeHeightMax"), CultureInfo.InvariantCulture);
+            mFreeHeightSpeed = float.Parse(FreeHeight.Attribute("FreeHeightSpeed"), CultureInfo.InvariantCulture);
 
-            mDistance = float.Parse(CamDistance.Attribute("Distance"));
+            mDistance = float.Parse(CamDistance.Attribute("Distance"), CultureInfo.InvariantCulture);
 
-            mFieldViewBase = float.Parse(FieldView.Attribute("FieldViewBase"));
-            mFieldViewMin = float.Parse(FieldView.Attribute("FieldViewMin"));
-            mFieldViewMax = float.Parse(FieldView.Attribute("FieldViewMax"));
-            mFieldViewToMaxPart = float.Parse(FieldView.Attribute("FieldViewToMaxPart"));
-            mFieldViewDampBase = float.Parse(FieldView.Attribute("FieldViewDampBase"));
+            mFieldViewBase = float.Parse(FieldView.Attribute("FieldViewBase"), CultureInfo.InvariantCulture);
+            mFieldViewMin = float.Parse(FieldView.Attribute("FieldViewMin"), CultureInfo.InvariantCulture);
+            mFieldViewMax = float.Parse(FieldView.Attribute("FieldViewMax"), CultureInfo.InvariantCulture);
+            mFieldViewToMaxPart = float.Parse(FieldView.Attribute("FieldViewToMaxPart"), CultureInfo.InvariantCulture);
+            mFieldViewDampBase = float.Parse(FieldView.Attribute("FieldViewDampBase"), CultureInfo.InvariantCulture);
 
             string tmpLookPostion = LookPostion.Attribute("LookAtPos");
             mLookAtPos = Helper.Vector3Format(tmpLookPostion);
@@ -159,17 +159,17 @@ namespace CarCameraSpace
             {
                 turnvalue = 0;
             }
-            // With min equal to max, as in the defaults, speed adds a constant and does not widen
-            // the view.
+            // Min and max are whole view angles; with min equal to max, as in the defaults, speed
+            // does not widen the view.
             float speedview         = Mathf.Lerp(mFieldViewMin, mFieldViewMax, turnvalue);
 
             mFieldView          = mFieldViewBase + mBufffieldview;
             mFieldCurrentView   = Mathf.Lerp(mFieldCurrentView, mFieldView, mFieldViewDamping * dt);
 
 
-           // Final view is the speed term plus the eased base, so speedview is added on top of the
-           // base rather than replacing it.
-           mCurrentDynamicFieldView = speedview + mFieldCurrentView;
+           // Final view is the speed view plus the eased buff, the part of mFieldCurrentView above
+           // the base.
+           mCurrentDynamicFieldView = speedview + mFieldCurrentView - mFieldViewBase;
 
 
 

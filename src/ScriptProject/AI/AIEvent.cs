@@ -70,7 +70,7 @@ namespace ScriptProject.AI
                 if (IsDead) return false;
                 // Every condition must hold. A failing condition that is also dead ends the event
                 // and marks it dead, so later checks return false at once.
-                for (int i = 0; i < mEventCount; i++)
+                for (int i = 0; i < mEvents.Count; i++)
                 {
                     AIEventObject obj = mEvents[i];
                     if (!obj.IsEnough)
@@ -125,7 +125,7 @@ namespace ScriptProject.AI
 
         public override void Dispose()
         {
-            for (int i = 0; i < mEventCount; i++)
+            for (int i = 0; i < mEvents.Count; i++)
             {
                 mEvents[i].Dispose();
             }

@@ -71,7 +71,8 @@ namespace ScriptProject.Buff
         {
             // Withdraws its values on dispose, and only if they were applied; ChoseValue(-1) alone
             // would subtract values that were never added.
-            ChoseValue(-1);
+            if (IntoEffect)
+                ChoseValue(-1);
 
             base.Dispose();
         }

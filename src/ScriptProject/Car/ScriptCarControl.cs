@@ -21,8 +21,7 @@ namespace ScriptProject.Car
         protected string mPcarres, mPwallres;
 
         /// <summary>
-        /// Real time compared with the two-second window; it is never updated in the code here, so
-        /// the check only tests time since startup.
+        /// Real time of the last hit that removed a stack, compared with the two-second window.
         /// </summary>
         protected float mTimer = 0;
         protected float mMaxTime = 2f;
@@ -59,6 +58,7 @@ namespace ScriptProject.Car
             if (Time.realtimeSinceStartup - mTimer > mMaxTime && mPlayer != null)
             {
                 //移除场景buff
+                mTimer = Time.realtimeSinceStartup;
                 mPlayer.RemoveStack(mPlayer.Mapdata.SceneBuffid);
             }
 

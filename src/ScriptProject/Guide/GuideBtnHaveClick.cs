@@ -16,13 +16,15 @@ namespace ScriptProject.Guide
         }
 
         /// <summary>
-        /// InitBtn must run first because it assigns btnCompent.
+        /// InitBtn must run first because it assigns btnCompent; it stays null when the target is
+        /// not found.
         /// </summary>
         public override void Show()
         {
             base.Show();
             InitBtn();
-            btnCompent.onClick.AddListener(BtnClick);
+            if (btnCompent != null)
+                btnCompent.onClick.AddListener(BtnClick);
         }
 
         /// <summary>
@@ -58,7 +60,8 @@ namespace ScriptProject.Guide
 
         public override void Dispose()
         {
-            GameObject.Destroy(btnObject.gameObject);
+            if (btnObject != null)
+                GameObject.Destroy(btnObject.gameObject);
             base.Dispose();
         }
     }

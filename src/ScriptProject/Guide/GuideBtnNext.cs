@@ -19,6 +19,7 @@ namespace ScriptProject.Guide
         protected override void InitBtn()
         {
             base.InitBtn();
+            if (btnCompent == null) return;
             int count = btnCompent.onClick.GetPersistentEventCount();
             for (int i = 0; i < count; i++)
             {
