@@ -54,7 +54,7 @@ public class AICtlBase : CarBase
         mNowPoint = mPoints[0];
         mNextPoint = mPoints[mNowPoint.nextid];
 
-        SpeedDis = (mNextPoint.postion - mNowPoint.postion).normalized;
+        SpeedDis = (mNextPoint.position - mNowPoint.position).normalized;
     }
 
 
@@ -66,7 +66,7 @@ public class AICtlBase : CarBase
         mNowPoint       = mPoints[0];
         mNextPoint      = mPoints[mNowPoint.nextid];
 
-        SpeedDis = (mNextPoint.postion - mNowPoint.postion).normalized;
+        SpeedDis = (mNextPoint.position - mNowPoint.position).normalized;
     }
 
 
@@ -150,7 +150,7 @@ public class AICtlBase : CarBase
 
         // Aims from the car's actual position, not from the reached point, so drift off the line
         // is corrected toward the next point.
-        SpeedDis = (mNextPoint.postion - mPointTrans.position).normalized;
+        SpeedDis = (mNextPoint.position - mPointTrans.position).normalized;
         mLookRot = Quaternion.LookRotation(SpeedDis);
     }
     #region Other Fun

@@ -269,8 +269,8 @@ public class AiDriverCtl : AICtlBase
         mRunTimer += Time.fixedDeltaTime;
         if (mRunTimer > 6f)
         {
-            PhysicsBody.position = mNextPoint.postion;
-            PhysicsBody.rotation = mNextPoint.qua;
+            PhysicsBody.position = mNextPoint.position;
+            PhysicsBody.rotation = mNextPoint.rotation;
             GotoNextPoint();
          }
     }
@@ -282,7 +282,7 @@ public class AiDriverCtl : AICtlBase
             return;
         }
 
-        Vector3 tgPos = mNextPoint.postion;
+        Vector3 tgPos = mNextPoint.position;
         // Heights are flattened so slopes do not add to the steering angle.
         tgPos.y = 0;
 
@@ -404,7 +404,7 @@ public class AiDriverCtl : AICtlBase
         // all motion.
         if(turnoverTimer > 0.2f)
         {
-            PhysicsBody.rotation = mNowPoint.qua;
+            PhysicsBody.rotation = mNowPoint.rotation;
             Rig.angularVelocity = Vector3.zero;
             Rig.velocity = Vector3.zero;
             turnoverTimer = 0;

@@ -222,8 +222,8 @@ public class CarBase : MonoBehaviour
         // through next.
         if (_now == null || _next == null) return false;
         Vector3 posisTion = _pos;
-        Vector3 nowpos = _now.postion;
-        Vector3 nextpos = _next.postion;
+        Vector3 nowpos = _now.position;
+        Vector3 nextpos = _next.position;
         nowpos.y = 0;
         nextpos.y = 0;
         posisTion.y = 0;
@@ -245,7 +245,7 @@ public class CarBase : MonoBehaviour
     protected virtual bool ChoseWapPointDistance(MapPoint _next, Vector3 _pos)
     {
         if (mMCL == null || _next == null) return false;
-        float nowdis = Vector3.Distance(_pos, _next.postion);
+        float nowdis = Vector3.Distance(_pos, _next.position);
         int outv = 0;
         // Looks up to five points ahead. If any is closer than the target point, the car has
         // skipped ahead and should advance one step. Only one step is taken per call.
@@ -253,7 +253,7 @@ public class CarBase : MonoBehaviour
         {
             MapPoint nn = mMCL[_next.nextid];
             _next = nn;
-            float nextdis = Vector3.Distance(_pos, nn.postion);
+            float nextdis = Vector3.Distance(_pos, nn.position);
             if (nextdis < nowdis)
             {
                 return true;

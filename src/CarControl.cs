@@ -184,10 +184,10 @@ public class CarControl : CarBase
         for (int i = 0; i < clCount; i++)
         {
             var bess = Helper.MakeBezierPoints(
-                    mMCL[stid].postion + linePointUp
-                    , mMCL[stid + 3].postion + linePointUp
-                    , mMCL[stid + 1].postion + linePointUp
-                    , mMCL[stid + 2].postion + linePointUp, 10);
+                    mMCL[stid].position + linePointUp
+                    , mMCL[stid + 3].position + linePointUp
+                    , mMCL[stid + 1].position + linePointUp
+                    , mMCL[stid + 2].position + linePointUp, 10);
             allbess.AddRange(bess);
             stid += 3;
         }
@@ -960,15 +960,15 @@ public class CarControl : CarBase
         // the second from C to F.
         Helper.MakeBezierPointsToArray(linePoints, 0, 10
             , CarMeshes.position + linePointUp
-            , C.postion + linePointUp
-            , A.postion + linePointUp
-            , B.postion + linePointUp);
+            , C.position + linePointUp
+            , A.position + linePointUp
+            , B.position + linePointUp);
 
         Helper.MakeBezierPointsToArray(linePoints, 10, 10
-           , C.postion + linePointUp
-           , F.postion + linePointUp
-           , D.postion + linePointUp
-           , E.postion + linePointUp);
+           , C.position + linePointUp
+           , F.position + linePointUp
+           , D.position + linePointUp
+           , E.position + linePointUp);
 
         int count = linePoints.Length;
         for (int i = 0; i < count; i++)
@@ -1088,8 +1088,8 @@ public class CarControl : CarBase
         else
         {
             Rig.velocity = Vector3.zero;
-            PhysicsBody.position = mMclNowPoint.postion;
-            PhysicsBody.rotation = mMclNowPoint.qua;
+            PhysicsBody.position = mMclNowPoint.position;
+            PhysicsBody.rotation = mMclNowPoint.rotation;
         }
     }
 

@@ -18,7 +18,7 @@ public class CarMessageUpdate : MonoBehaviour {
     protected float ileageTimer = 0;
     public Text Srecount { get; set; }
     public Text Pos { get; set; }
-    public Text Lab { get; set; }
+    public Text Lap { get; set; }
     public Text Speed { get; set; }
     public Text EndTimer { get; set; }
 
@@ -159,7 +159,7 @@ public class CarMessageUpdate : MonoBehaviour {
             // CircleNumber counts from zero. The shown lap is capped, so circle 3 of 3 still reads
             // "3 / 3", not "4 / 3".
             int ncir = mNowcircle + 1;
-            Lab.text = string.Format(kLeftTopstr, ncir > mMaxcircle ? mMaxcircle : ncir, mMaxcircle);
+            Lap.text = string.Format(kLeftTopstr, ncir > mMaxcircle ? mMaxcircle : ncir, mMaxcircle);
         }
         if (mNowRank != mCarctl.NowRank) {
             mNowRank = mCarctl.NowRank;

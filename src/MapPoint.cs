@@ -6,8 +6,8 @@ public class MapPoint {
     public int centerId;
     public float clen;
     public int nextid;
-    public Vector3 postion;
-    public Quaternion qua;
+    public Vector3 position;
+    public Quaternion rotation;
     public PointTag tag;
 
     /// <summary>
@@ -20,8 +20,8 @@ public class MapPoint {
         centerId = _reader.ReadInt32();
         clen = _reader.ReadSingle();
         nextid = _reader.ReadInt32();
-        postion = Helper.Vector3Format(_reader.ReadString());
-        qua = Helper.QuaternionFormat(_reader.ReadString());
+        position = Helper.Vector3Format(_reader.ReadString());
+        rotation = Helper.QuaternionFormat(_reader.ReadString());
         bool hsTag = _reader.ReadBoolean();
         if (hsTag) {
             tag = new PointTag();

@@ -422,7 +422,7 @@ public class UICareer : UIBase
     /// The main group is hidden before the list is refilled, and the stage group is shown only once
     /// it is filled.
     /// </summary>
-    public void ShowSenondGroup(int mainId)
+    public void ShowSecondGroup(int mainId)
     {
         MainGroup.gameObject.SetActive(false);
 
@@ -433,7 +433,7 @@ public class UICareer : UIBase
 
     private void MainGroupButton(GameObject sender)
     {
-        ShowSenondGroup(int.Parse(sender.name));
+        ShowSecondGroup(int.Parse(sender.name));
     }
 
     private void SecondGroupButton(GameObject sender)

@@ -53,7 +53,7 @@ public class UIEntrance : UIBase
     {
 
         UICareer ui = (UICareer)ShowOther("uicareer.prefab");
-        ui.ShowSenondGroup(1);
+        ui.ShowSecondGroup(1);
         SetActive(false, false);
     }
 

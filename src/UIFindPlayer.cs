@@ -125,7 +125,7 @@ public class UIFindPlayer : UIBase
         int index = UnityEngine.Random.Range(0, aicount * 100) / 100;
 
         map.InitSelf(index, -1);
-        map.InitAIPlayrers();
+        map.InitAIPlayers();
 
         AppMain.Get<StateManager>().ChangeState<ScriptProject.State.InGameState>(map);
 

@@ -40,7 +40,7 @@ public class UIGarage : UIBase
         talentUI.talenttemp.gameObject.SetActive(false);
         talentUI.talentBarName = "bar/bar";
         talentUI.talentIcon = "icon";
-        talentUI.carNameString = "name";
+        talentUI.talentName = "name";
     }
 
     protected void OnEnable()
@@ -118,7 +118,7 @@ public class UIGarage : UIBase
     protected void PopGoto(object _sender)
     {
         UICareer ui = (UICareer)ShowOther("uicareer.prefab");
-        ui.ShowSenondGroup(1);
+        ui.ShowSecondGroup(1);
         SetActive(false, false);
     }
 

@@ -38,7 +38,7 @@ public class UIHall : UIBase
         var mapid = int.Parse(mMapList.options[mMapList.value].text);
         PvpGameMapModule map = new PvpGameMapModule(mapid);
         map.InitSelf(0, -1);
-        map.InitAIPlayrers();
+        map.InitAIPlayers();
 
         AppMain.Get<StateManager>().ChangeState<ScriptProject.State.InGameState>(map);
     }

@@ -47,7 +47,7 @@ public class UIInGame : UIBase
 
         // 单人人机对战 名次，圈数显示
         mPlayer.PlayerMsgUpdt.Pos = transform.Find("lefttop/pos/posnum").GetComponent<Text>();
-        mPlayer.PlayerMsgUpdt.Lab = transform.Find("lefttop/lap/lapnum").GetComponent<Text>();
+        mPlayer.PlayerMsgUpdt.Lap = transform.Find("lefttop/lap/lapnum").GetComponent<Text>();
 
         //速度显示
         mPlayer.PlayerMsgUpdt.SpeedObj = transform.Find("speed");

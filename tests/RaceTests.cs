@@ -91,7 +91,7 @@ public class RaceTests : GameTest
         Assert.True(Shows(s, Hud + "srecount \"3\""));
         Assert.True(Shows(s, Hud + "btnpause \"Pause\""));
         // Stage 1 races from its own start position 2.
-        Assert.Equal(new ScriptProject.Module.GameMap(1).Startpoint[2].postion, Car().PhysicsBody.position);
+        Assert.Equal(new ScriptProject.Module.GameMap(1).Startpoint[2].position, Car().PhysicsBody.position);
         s = Do("wait 5", "click " + Hud + "btnpause");
         Assert.True(Shows(s, Hud + "pauseinterface \"Paused\""));
         s = Do("click " + Hud + "pauseinterface/btnresume");

@@ -126,8 +126,8 @@ namespace ScriptProject.Car
 
             //设置初始位置
             MapPoint piont = Mapdata.Map.Startpoint[PlayerPos];
-            gameObject.transform.position = piont.postion;
-            gameObject.transform.rotation = piont.qua;
+            gameObject.transform.position = piont.position;
+            gameObject.transform.rotation = piont.rotation;
 
             //去掉阴影影响
             Renderer[] normalRenderers = gameObject.GetComponentsInChildren<Renderer>();
@@ -149,8 +149,8 @@ namespace ScriptProject.Car
         public virtual void Rest()
         {
             MapPoint piont = Mapdata.Map.Startpoint[PlayerPos];
-            PhysicsBody.position = piont.postion;
-            PhysicsBody.rotation = piont.qua;
+            PhysicsBody.position = piont.position;
+            PhysicsBody.rotation = piont.rotation;
 
             mStartTime = 0;
             UseTime = 0;

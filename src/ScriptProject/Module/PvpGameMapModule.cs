@@ -21,7 +21,7 @@ namespace ScriptProject.Module
 			CreatSelf(_pos, _carid);
 		}
 
-		public void InitAIPlayrers()
+		public void InitAIPlayers()
 		{
 			CreatAIPlayers();
 		}

@@ -35,7 +35,7 @@ namespace ScriptProject.State
 					cUIFIle = "uicareer.prefab";
 					// These casts need the shown UI to be of the named type.
 					var uiCareer = (UICareer)AppMain.Get<UIManager>().Show(cUIFIle, true);
-					uiCareer.ShowSenondGroup(ScriptProject.Player.PlayerData.Pve.LastSelectMainPass);
+					uiCareer.ShowSecondGroup(ScriptProject.Player.PlayerData.Pve.LastSelectMainPass);
 					break;
 				case "garage":
 					cUIFIle = "uigarage.prefab";

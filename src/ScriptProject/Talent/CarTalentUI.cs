@@ -37,7 +37,7 @@ namespace ScriptProject.Talent
         //天赋图标
         public string talentIcon;
         //天赋名称
-        public string carNameString;
+        public string talentName;
 
         protected Transform nowCar;
         protected SpriteArray sprites;
@@ -145,9 +145,9 @@ namespace ScriptProject.Talent
                 icons.sprite = sprites[cfg.spritename];
             }
 
-            if (!string.IsNullOrEmpty(carNameString))
+            if (!string.IsNullOrEmpty(talentName))
             {
-                Text text = t.Find(carNameString).GetComponent<Text>();
+                Text text = t.Find(talentName).GetComponent<Text>();
                 text.text = AppMain.Get<ConfigManager>().Get<LanguageConfig>()[cfg.talentnameid].context;
             }
 
