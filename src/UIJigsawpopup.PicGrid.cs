@@ -15,7 +15,7 @@ public partial class UIJigsawpopup
         const string picName = "ui_jigsaw_{0}_{1}";
         UIJigsawpopup parentUI;
         Transform decorateTrans, getalljigsawTrans, jigsawbuildTrans;
-        Text tipText, nameText, missText, missiondescribe2Text;
+        Text tipText, nameText, missiondescribe1Text, missiondescribe2Text;
 
         Dictionary<string, SpriteArray> spriteCache = new Dictionary<string, SpriteArray>();
 
@@ -32,7 +32,7 @@ public partial class UIJigsawpopup
 
             tipText = transform.Find("tip").GetComponent<Text>();
             nameText = decorateTrans.Find("missionname").GetComponent<Text>();
-            missText = decorateTrans.Find("missiondescribe1").GetComponent<Text>();
+            missiondescribe1Text = decorateTrans.Find("missiondescribe1").GetComponent<Text>();
             missiondescribe2Text = getalljigsawTrans.Find("missiondescribe2").GetComponent<Text>();
         }
 
@@ -44,8 +44,8 @@ public partial class UIJigsawpopup
             gameObject.name = pveData.id.ToString();
             tipText.text = pveData.tiptext;
             nameText.text = pveData.name;
-            missText.text = pveData.context;
-            missiondescribe2Text.text = missText.text;
+            missiondescribe1Text.text = pveData.context;
+            missiondescribe2Text.text = missiondescribe1Text.text;
             // Null means no first-level record for this id. Both jigsaw groups then stay hidden.
             var pass = PlayerData.Pve.GetFirstLevel(pveData.id);
             decorateTrans.gameObject.SetActive(true);
@@ -75,7 +75,7 @@ public partial class UIJigsawpopup
                 jigsawbuildTrans.gameObject.SetActive(true);
                 // Only as many PhotoSigns bits are read as there are child slots.
                 int max = jigsawbuildTrans.childCount;
-                int showPic = 0;
+                int shownCount = 0;
                 for (int i = 0; i < max; ++i)
                 {
                     var trans = jigsawbuildTrans.GetChild(i);
@@ -87,7 +87,7 @@ public partial class UIJigsawpopup
                         trans.gameObject.SetActive(false);
                         continue;
                     }
-                    showPic++;
+                    shownCount++;
                     // Sprite keys follow ui_jigsaw_{id}_{i}, e.g. id 3, piece 2 gives
                     // ui_jigsaw_3_2.
                     string pName = string.Format(picName, pveData.id, i);
@@ -99,7 +99,7 @@ public partial class UIJigsawpopup
 
                 // The "all collected" panel shows only when the shown pieces reach the photodebris
                 // count.
-                if (showPic < pveData.photodebris.Length)
+                if (shownCount < pveData.photodebris.Length)
                 {
                     getalljigsawTrans.gameObject.SetActive(false);
                 }

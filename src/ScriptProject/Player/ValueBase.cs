@@ -52,8 +52,7 @@ namespace ScriptProject.Player
 			}
 			set
 			{
-				T _value = value;
-				_baseValue = _value;
+				_baseValue = value;
 			}
 		}
 	}
