@@ -14,8 +14,7 @@ public sealed class AICarCollision : MonoBehaviour
 
     private void Awake()
     {
-        Transform trans = transform.Find("colBody");
-        mColtarget = trans.GetComponent<MeshCollider>();
+        mColtarget = transform.Find("colBody").GetComponent<MeshCollider>();
     }
 
     private void OnCollisionEnter(Collision _collision)

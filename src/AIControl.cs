@@ -53,8 +53,7 @@ public class AIControl : AICtlBase
     {
 
         // A fixed 0.2 factor per frame, so turning speed depends on frame rate rather than on dt.
-        Quaternion curQua = Quaternion.Lerp(transform.rotation, mLookRot, 0.2f);
-        transform.rotation = curQua;
+        transform.rotation = Quaternion.Lerp(transform.rotation, mLookRot, 0.2f);
     }
 
     protected override void GotoNextPoint()

@@ -164,20 +164,20 @@ public class AiDriverCtl : AICtlBase
 
     void InitWheelCol()
     {
-        Transform trans         = PhysicsBody.Find(sWheelFrontName);
-        if(trans != null)
+        Transform front         = PhysicsBody.Find(sWheelFrontName);
+        if(front != null)
         {
-            trans.GetComponent<SphereCollider>().material = mWheelPhysicMat;
+            front.GetComponent<SphereCollider>().material = mWheelPhysicMat;
             // Layer 2 is Unity's Ignore Raycast layer, so the wheel spheres are skipped by
             // raycasts.
-            trans.gameObject.layer = 2;
+            front.gameObject.layer = 2;
         }
 
-        Transform trans2        = PhysicsBody.Find(sWheelBackName);
-        if (trans2 != null)
+        Transform back          = PhysicsBody.Find(sWheelBackName);
+        if (back != null)
         {
-            trans2.GetComponent<SphereCollider>().material  = mWheelPhysicMat;
-            trans2.gameObject.layer = 2;
+            back.GetComponent<SphereCollider>().material  = mWheelPhysicMat;
+            back.gameObject.layer = 2;
         }
 
         foreach (SampleWheelObject item in Wheels)
@@ -188,16 +188,14 @@ public class AiDriverCtl : AICtlBase
 
     private void InitBodyCol()
     {
-        SampleWheelObject _w = Wheels[0];
-        float radius        = _w.collider_.radius;
+        float radius        = Wheels[0].collider_.radius;
 
         // Centre of mass is set from the front-left wheel radius, e.g. radius 0.4 gives (0, 0.2,
         // 0.2) in local space.
         Vector3 centerMass  = new Vector3(0, radius* 0.5f , radius * 0.5f);
         Rig.centerOfMass    = centerMass; 
 
-        Transform trans = PhysicsBody.Find("colBody");
-        MeshCollider bodycol  = trans.GetComponent<MeshCollider>();
+        MeshCollider bodycol  = PhysicsBody.Find("colBody").GetComponent<MeshCollider>();
         bodycol.material    = mBodyPhysicMat;
         // A mesh collider on a moving rigidbody has to be convex.
         bodycol.convex      = true;
@@ -238,7 +236,7 @@ public class AiDriverCtl : AICtlBase
         FixedUpdateChoseValue();
         UpdatePoint();
         StreeUpdate();
-        FixedUpdateDevie();
+        FixedUpdateDrive();
         FixedUpdateDrag();
         FixedUpdateMeshes();
 
@@ -310,7 +308,7 @@ public class AiDriverCtl : AICtlBase
 
     }
 
-    void FixedUpdateDevie()
+    void FixedUpdateDrive()
     {
         SpeedBody.position = PhysicsBody.position;
         NowSpeed = Rig.velocity.magnitude;
@@ -328,23 +326,23 @@ public class AiDriverCtl : AICtlBase
         {
             // At or above the top speed, a braking acceleration opposite the velocity replaces the
             // forward push.
-            Vector3 _backforce = (Rig.velocity).normalized * maxsp * Fixdt * -1;
-            AddRigForce(_backforce, ForceMode.Acceleration);
+            Vector3 backForce = (Rig.velocity).normalized * maxsp * Fixdt * -1;
+            AddRigForce(backForce, ForceMode.Acceleration);
         }
         else
         {
-            float useadpsp = NowAddSpeed;
+            float useAddSpeed = NowAddSpeed;
             //檢查同斜坡
             if (PhysicsBody.forward.y > 0)
             {
                 // On an uphill slope the forward push is raised by the gravity part along the
                 // slope, so climbing does not lose speed.
-                useadpsp = NowAddSpeed + -Physics.gravity.y * PhysicsBody.forward.y;
+                useAddSpeed = NowAddSpeed + -Physics.gravity.y * PhysicsBody.forward.y;
             }
 
             //向前的衝力
-            Vector3 _addForce = SpeedBody.forward * useadpsp;
-            AddRigForce(_addForce, ForceMode.Acceleration);
+            Vector3 addForce = SpeedBody.forward * useAddSpeed;
+            AddRigForce(addForce, ForceMode.Acceleration);
         }
 
 

@@ -141,36 +141,36 @@ public class CarBase : MonoBehaviour
 
     /// <summary>
     /// Returns the size of the two matching bounds axes if any pair is equal, else the largest
-    /// axis. It is a full extent, not half, despite the variable name.
+    /// axis. It is a full extent, not half.
     /// </summary>
     protected float getDiameter(Mesh mesh)
     {
-        float radius = 0;
+        float diameter = 0;
         if(mesh.bounds.size.z == mesh.bounds.size.x)
         {
-            radius = mesh.bounds.size.z;
+            diameter = mesh.bounds.size.z;
         }
         else if(mesh.bounds.size.z == mesh.bounds.size.y)
         {
-            radius = mesh.bounds.size.z;
+            diameter = mesh.bounds.size.z;
         }
         else if(mesh.bounds.size.x == mesh.bounds.size.y)
         {
-            radius = mesh.bounds.size.x;
+            diameter = mesh.bounds.size.x;
         }
         else
         {
-            radius = mesh.bounds.size.z;
-            if(mesh.bounds.size.x > radius)
+            diameter = mesh.bounds.size.z;
+            if(mesh.bounds.size.x > diameter)
             {
-                radius = mesh.bounds.size.x;
+                diameter = mesh.bounds.size.x;
             }
-            if (mesh.bounds.size.y > radius)
+            if (mesh.bounds.size.y > diameter)
             {
-                radius = mesh.bounds.size.y;
+                diameter = mesh.bounds.size.y;
             }
         }
-        return radius;
+        return diameter;
     }
 
     /// <summary>
@@ -221,14 +221,14 @@ public class CarBase : MonoBehaviour
         // the next point. For example, at 90 it is true once the car is beyond the perpendicular
         // through next.
         if (_now == null || _next == null) return false;
-        Vector3 posisTion = _pos;
+        Vector3 position = _pos;
         Vector3 nowpos = _now.position;
         Vector3 nextpos = _next.position;
         nowpos.y = 0;
         nextpos.y = 0;
-        posisTion.y = 0;
+        position.y = 0;
         Vector3 nn2 = nowpos - nextpos;
-        Vector3 p2p = posisTion - nextpos;
+        Vector3 p2p = position - nextpos;
         float angle = Mathf.Abs(Vector3.Angle(nn2.normalized,p2p.normalized));
         if (angle > _angle)
         {

@@ -5,7 +5,7 @@ public class CarCamera:MonoBehaviour
     protected CarControl mCarcontrol;
 
     protected CarCameraSpace.CamerFollowBase mCamerafollow;
-    protected CarCameraSpace.CamerFollowType mFollownormal = CarCameraSpace.CamerFollowType.kfollownormal;
+    protected CarCameraSpace.CamerFollowType mFollowType = CarCameraSpace.CamerFollowType.kfollownormal;
 
     private void Awake()
     {
@@ -14,9 +14,9 @@ public class CarCamera:MonoBehaviour
     public void SetPlayer(CarControl _carcontrol, CarCameraSpace.CamerFollowType _followtype)
     {
         mCarcontrol = _carcontrol;
-        mFollownormal = _followtype;
+        mFollowType = _followtype;
         // Any other follow type leaves mCamerafollow unset, so the camera stays idle.
-        switch (mFollownormal)
+        switch (mFollowType)
         {
             case CarCameraSpace.CamerFollowType.kfollownodamping:
                 mCamerafollow = new CarCameraSpace.CameraFollowNoDamping(mCarcontrol, GetComponent<Camera>());

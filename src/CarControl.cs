@@ -80,15 +80,15 @@ public class CarControl : CarBase
     private const string lineResName = "p_car_pointline.prefab";
     private const string smorkResName = "p_car_e_smoke.prefab";
     private const string mSkidSoundName = "au_carsound_drift.wav";
-    private const string mDevSoundName = "au_carsound_engine.wav";
+    private const string mEngineSoundName = "au_carsound_engine.wav";
 
     private byte mWheelCount = 4;
 
     private AudioClip mSkidAudio;
     private AudioSource mSkidSource;
 
-    private AudioClip mDevAudio;
-    private AudioSource mDevSource;
+    private AudioClip mEngineAudio;
+    private AudioSource mEngineSource;
 
     private Transform partTrans;
     private ParticleSystem skidParticles;
@@ -201,8 +201,7 @@ public class CarControl : CarBase
 
     void InitSkid()
     {
-        Object obj = LoaderManager.LoadAsset(smorkResName);
-        GameObject smork = (GameObject)Instantiate(obj);
+        GameObject smork = (GameObject)Instantiate(LoaderManager.LoadAsset(smorkResName));
         partTrans = smork.transform;
         skidParticles = smork.GetComponent<ParticleSystem>();
         skidParticles.Stop();
@@ -218,14 +217,14 @@ public class CarControl : CarBase
         mSkidSource.clip = mSkidAudio;
         mSkidSource.Stop();
 
-        mDevSource = gameObject.AddComponent<AudioSource>();
-        mDevAudio = (AudioClip)LoaderManager.LoadAsset(mDevSoundName);
-        mDevSource.playOnAwake = false;
-        mDevSource.loop = true;
-        mDevSource.volume = 0.1f * mSoundVolume;
-        mDevSource.clip = mDevAudio;
-        mDevSource.pitch = 0.03f;
-        mDevSource.Stop();
+        mEngineSource = gameObject.AddComponent<AudioSource>();
+        mEngineAudio = (AudioClip)LoaderManager.LoadAsset(mEngineSoundName);
+        mEngineSource.playOnAwake = false;
+        mEngineSource.loop = true;
+        mEngineSource.volume = 0.1f * mSoundVolume;
+        mEngineSource.clip = mEngineAudio;
+        mEngineSource.pitch = 0.03f;
+        mEngineSource.Stop();
     }
 
     #region Game Init 游戏初始化
@@ -340,13 +339,11 @@ public class CarControl : CarBase
 
     void InitBodyCol()
     {
-        WheelObject w = Wheels[0];
-        float raduis = w.collider_.radius;
+        float radius = Wheels[0].collider_.radius;
         // The centre of mass is raised and moved forward by half a wheel radius.
-        Vector3 center = new Vector3(0, raduis * 0.5f, raduis * 0.5f);
+        Vector3 center = new Vector3(0, radius * 0.5f, radius * 0.5f);
         Rig.centerOfMass = center;
-        Transform colBody = PhysicsBody.Find("colBody");
-        MeshCollider col = colBody.gameObject.GetComponent<MeshCollider>();
+        MeshCollider col = PhysicsBody.Find("colBody").gameObject.GetComponent<MeshCollider>();
         col.material = mBodyPhysicMat;
         col.convex = true;
     }
@@ -433,7 +430,7 @@ public class CarControl : CarBase
         FixedUpdateChoseValue();
 
         FixedUpdateSteer();
-        FixedUpdateDevie();
+        FixedUpdateDrive();
         FixedUpdateDrag();
 
         FixedUpdateMeshes();
@@ -501,12 +498,12 @@ public class CarControl : CarBase
 
     void FixedUpdateAngle()
     {
-        float starthighangle = mCarData.mMaxSpeed * mCarData.mHightSpeedStartPart;
-        float speedBanner = mCarData.mMaxSpeed - starthighangle;
+        float startHighSpeed = mCarData.mMaxSpeed * mCarData.mHightSpeedStartPart;
+        float speedBand = mCarData.mMaxSpeed - startHighSpeed;
         // Fraction of the high-speed band reached. For example, mMaxSpeed 30 with start part 0.6
         // gives a start of 18 and a band of 12, so a speed of 24 gives sp 0.5. Bands of 0.1 or
         // less skip the blend.
-        float sp = speedBanner > 0.1 ? Mathf.Clamp01((NowSpeed - starthighangle) / speedBanner) : 0f;
+        float sp = speedBand > 0.1 ? Mathf.Clamp01((NowSpeed - startHighSpeed) / speedBand) : 0f;
 
         mHightSpeedNowMaxAngle = Mathf.Lerp(mCarData.mMaxAngle, mCarData.mHightSpeedMaxAngle, sp);
 
@@ -583,12 +580,12 @@ public class CarControl : CarBase
             mAutoAddShiftAngle += add;
             mAutoAddShiftCarrAngle += mNowAngle;
 
-            var attdt = mAutoAddShiftCarrAngle - mAutoAddShiftAngle;
+            var newAngledt = mAutoAddShiftCarrAngle - mAutoAddShiftAngle;
             // The drift ends once the gap changes sign, meaning the heading has passed the body.
             // It also ends on NaN or when speed falls below mShiftMiniSpeed.
             if (float.IsNaN(mAutoAddShiftCarrAngle)
               || float.IsNaN(mAutoAddShiftAngle)
-                || (angledt < 0 && attdt > 0) || (angledt > 0 && attdt < 0)
+                || (angledt < 0 && newAngledt > 0) || (angledt > 0 && newAngledt < 0)
                 || NowSpeed < mCarData.mShiftMiniSpeed
                 )
             {
@@ -596,12 +593,12 @@ public class CarControl : CarBase
             }
             else
             {
-                var dt = mAutoAddShiftCarrAngle - mAutoAddShiftAngle;
+                var angleGap = mAutoAddShiftCarrAngle - mAutoAddShiftAngle;
                 // SpeedBody is rebuilt from PhysicsBody each step, so the offset never accumulates
                 // between frames.
                 SpeedBody.rotation = PhysicsBody.rotation;
-                if (!float.IsNaN(dt))
-                    SpeedBody.Rotate(SpeedBody.up, -dt);
+                if (!float.IsNaN(angleGap))
+                    SpeedBody.Rotate(SpeedBody.up, -angleGap);
             }
 
             RestShifting();
@@ -651,10 +648,10 @@ public class CarControl : CarBase
         else
             mAutoAddShiftAngle += addAngle;
 
-        var dt = mAutoAddShiftCarrAngle - mAutoAddShiftAngle;
+        var angleGap = mAutoAddShiftCarrAngle - mAutoAddShiftAngle;
         SpeedBody.rotation = PhysicsBody.rotation;
-        if (Helper.IsTrueFloat(dt))
-            SpeedBody.Rotate(SpeedBody.up, -dt);
+        if (Helper.IsTrueFloat(angleGap))
+            SpeedBody.Rotate(SpeedBody.up, -angleGap);
 
         Shifting();
     }
@@ -716,9 +713,9 @@ public class CarControl : CarBase
         return true;
     }
 
-    #region Devie 车体运动
+    #region Drive 车体运动
 
-    void FixedUpdateDevie()
+    void FixedUpdateDrive()
     {
         SpeedBody.position = PhysicsBody.position;
 
@@ -741,12 +738,12 @@ public class CarControl : CarBase
             }
             else
             {
-                float p = NowAddSpeed;
+                float addSpeed = NowAddSpeed;
                 // Uphill, forward.y is the sine of the pitch. Adding gravity times that cancels
                 // the slope pull, so climbing keeps the flat acceleration.
                 if (PhysicsBody.forward.y > 0f)
-                    p = NowAddSpeed + -Physics.gravity.y * PhysicsBody.forward.y;
-                Vector3 force = SpeedBody.forward * p;
+                    addSpeed = NowAddSpeed + -Physics.gravity.y * PhysicsBody.forward.y;
+                Vector3 force = SpeedBody.forward * addSpeed;
                 AddRigForce(force, ForceMode.Acceleration);
             }
         }
@@ -862,7 +859,7 @@ public class CarControl : CarBase
         TiresOnGround = 0;
         BtiresOnGround = 0;
 
-        bool backind = false;
+        bool backSkid = false;
 
         for (byte i = 0; i < mWheelCount; i++)
         {
@@ -877,14 +874,14 @@ public class CarControl : CarBase
                 {
                     BtiresOnGround++;
                     if (StartShift)
-                        backind = true;
+                        backSkid = true;
                 }
                 else
                     FtiresOnGround++;
             }
         }
 
-        if (backind)
+        if (backSkid)
         {
             float angledt = Mathf.Abs(mAutoAddShiftCarrAngle - mAutoAddShiftAngle);
             // A limit of 0.1 or less is replaced by 1 so the division stays finite.
@@ -996,9 +993,9 @@ public class CarControl : CarBase
     {
         // Engine pitch rises with speed. For example, half of DataMaxSpeed gives 0.6, and it tops
         // out at 1.
-        float idle = Mathf.Clamp01(NowSpeed / DataMaxSpeed + 0.1f);
-        if (Helper.IsTrueFloat(idle))
-            mDevSource.pitch = idle;
+        float pitch = Mathf.Clamp01(NowSpeed / DataMaxSpeed + 0.1f);
+        if (Helper.IsTrueFloat(pitch))
+            mEngineSource.pitch = pitch;
     }
 
     void OnDestroy()
@@ -1007,7 +1004,7 @@ public class CarControl : CarBase
             Destroy(partTrans.gameObject);
         LoaderManager.ReleaseAsset(smorkResName);
         LoaderManager.ReleaseAsset(mSkidSoundName);
-        LoaderManager.ReleaseAsset(mDevSoundName);
+        LoaderManager.ReleaseAsset(mEngineSoundName);
     }
 
     protected bool IsHightRank(CarBase _sor, CarBase _dest)
@@ -1029,27 +1026,27 @@ public class CarControl : CarBase
     {
         var max = OtherCars.Count;
         // Ranks start at 1, and each car that outranks another adds one to that car's rank.
-        int index = 1;//自身的排名
+        int selfRank = 1;//自身的排名
         for (int i = 0; i < max; i++)
         {
-            int anemyrank = 1;//敌人的排名
+            int enemyRank = 1;//敌人的排名
             if (IsHightRank(this, OtherCars[i]))
-                index++;
+                selfRank++;
             else
-                anemyrank++;
+                enemyRank++;
 
             for (int j = 0; j < max; j++)
             {
                 if (i == j) continue;
                 if (IsHightRank(OtherCars[i], OtherCars[j]))
-                    anemyrank++;
+                    enemyRank++;
             }
             // A rival's rank counts both the player and the other rivals. Ties can give two cars
             // the same rank.
-            OtherCars[i].NowRank = anemyrank;
+            OtherCars[i].NowRank = enemyRank;
         }
 
-        NowRank = index;
+        NowRank = selfRank;
     }
 
     protected override void GotoNextCML()
@@ -1069,7 +1066,7 @@ public class CarControl : CarBase
     void PlayCarSound()
     {
         mSkidSource.Play();
-        mDevSource.Play();
+        mEngineSource.Play();
     }
 
     public void RolloverRest()

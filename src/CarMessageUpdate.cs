@@ -118,8 +118,8 @@ public class CarMessageUpdate : MonoBehaviour {
     /// level changes. PowerTag needs three entries.
     /// </summary>
     public void UpdatePowerBar() {
-        PowerBar.fillAmount = mCarctl.NowPower / 3000f;
-        int level = (int)(mCarctl.NowPower / 1000f);
+        PowerBar.fillAmount = mCarctl.NowPower / CarControl.MaxPower;
+        int level = (int)(mCarctl.NowPower / CarControl.StepMaxPower);
         if (level != mPowLevel) {
             mPowLevel = level;
             for (int i = 0; i < 3; i++) {

@@ -22,8 +22,8 @@ public class MapPoint {
         nextid = _reader.ReadInt32();
         position = Helper.Vector3Format(_reader.ReadString());
         rotation = Helper.QuaternionFormat(_reader.ReadString());
-        bool hsTag = _reader.ReadBoolean();
-        if (hsTag) {
+        bool hasTag = _reader.ReadBoolean();
+        if (hasTag) {
             tag = new PointTag();
             tag.Read(_reader);
         }

@@ -8,7 +8,7 @@ public class SkidData
 {
     public static Transform CacheParent = null;
 
-    private TrailRenderer lRender = null;
+    private TrailRenderer trailRenderer = null;
     private Transform transform = null;
     private GameObject gameObject = null;
 
@@ -26,14 +26,14 @@ public class SkidData
         gameObject = (GameObject)Object.Instantiate(_obj);
         gameObject.name = skName;
         transform = gameObject.transform;
-        lRender = gameObject.GetComponent<TrailRenderer>();
+        trailRenderer = gameObject.GetComponent<TrailRenderer>();
         transform.SetParent(CacheParent);
         transform.localPosition = Vector3.zero;
         gameObject.SetActive(false);
     }
     public void Clear()
     {
-        lRender.Clear();
+        trailRenderer.Clear();
     }
 
     public void UpDateSkid(Vector3 linkPos)

@@ -32,7 +32,6 @@ namespace CarCameraSpace
             // also tilts when the car pitches.
             Vector3 targetPos        = mCarcontrol.CameraLookAtBody.position - mCarcontrol.CameraLookAtBody.forward * 4.5f;
             targetPos.y += 2;
-            Vector3 lookPos        = mCarcontrol.CameraLookAtBody.position;
 
             transform.position  = targetPos;
             transform.LookAt(mCarcontrol.CameraLookAtBody.position);

@@ -104,8 +104,7 @@ namespace CarCameraSpace
             mFieldViewToMaxPart = float.Parse(FieldView.Attribute("FieldViewToMaxPart"), CultureInfo.InvariantCulture);
             mFieldViewDampBase = float.Parse(FieldView.Attribute("FieldViewDampBase"), CultureInfo.InvariantCulture);
 
-            string tmpLookPostion = LookPostion.Attribute("LookAtPos");
-            mLookAtPos = Helper.Vector3Format(tmpLookPostion);
+            mLookAtPos = Helper.Vector3Format(LookPostion.Attribute("LookAtPos"));
 
             // Field of view state starts at the base value so the first frames do not ease in from
             // zero.
@@ -140,8 +139,8 @@ namespace CarCameraSpace
             // mRotationDampAngleMax the max rate applies, e.g. 30 of 60 degrees gives the
             // midpoint.
             float anglecamandcar = Mathf.Abs(Vector3.Angle(mCurrentforward, mCarcontrol.CameraLookAtBody.forward));
-            float tim = Mathf.Clamp01(anglecamandcar / mRotationDampAngleMax);
-            mCurrRotationDamping = Mathf.Lerp(mRotationDampingMin, mRotationDampingMax, tim);
+            float anglePart = Mathf.Clamp01(anglecamandcar / mRotationDampAngleMax);
+            mCurrRotationDamping = Mathf.Lerp(mRotationDampingMin, mRotationDampingMax, anglePart);
             // mCurrentforward starts as zero and is only set by this Slerp, so the first frame
             // eases from zero.
             mCurrentforward = Vector3.Slerp(mCurrentforward, mCarcontrol.CameraLookAtBody.forward, mCurrRotationDamping * dt);
@@ -153,15 +152,15 @@ namespace CarCameraSpace
 
 
             //计算视口
-            float turnvalue = Mathf.Clamp01( mCarcontrol.NowSpeed / (mCarcontrol.DataMaxSpeed * mFieldViewToMaxPart));
+            float speedPart = Mathf.Clamp01( mCarcontrol.NowSpeed / (mCarcontrol.DataMaxSpeed * mFieldViewToMaxPart));
             //防止出现NAN
             if (!Helper.IsTrueFloat(mCurrentDynamicFieldView))
             {
-                turnvalue = 0;
+                speedPart = 0;
             }
             // Min and max are whole view angles; with min equal to max, as in the defaults, speed
             // does not widen the view.
-            float speedview         = Mathf.Lerp(mFieldViewMin, mFieldViewMax, turnvalue);
+            float speedview         = Mathf.Lerp(mFieldViewMin, mFieldViewMax, speedPart);
 
             mFieldView          = mFieldViewBase + mBufffieldview;
             mFieldCurrentView   = Mathf.Lerp(mFieldCurrentView, mFieldView, mFieldViewDamping * dt);

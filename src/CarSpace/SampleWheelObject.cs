@@ -42,10 +42,10 @@ namespace CarSpace {
         private float mMinRadius = 9999;
         public void Init(AiDriverCtl carctl) {
             carparent_ = carctl;
-            float meshDiameter_ = 0;
+            float meshDiameter = 0;
             MeshFilter mesh = wheelGraphic_.GetComponentInChildren<MeshFilter>();
             if (mesh != null) {
-                meshDiameter_ = WheelObject.getDiameter(mesh.mesh);
+                meshDiameter = WheelObject.getDiameter(mesh.mesh);
             }
 
             // Same "-col" child requirement as WheelObject. CarControl.mWheelPhysicMat is shared,
@@ -64,7 +64,7 @@ namespace CarSpace {
             mSkidPoint.localRotation = wheelGraphic_.localRotation;
 
             radius_ = collider_.radius;
-            wheelmeshradius_ = meshDiameter_ / 2;
+            wheelmeshradius_ = meshDiameter / 2;
             if (mMaxRadius < radius_) {
                 mMaxRadius = radius_;
             }

@@ -40,12 +40,12 @@ namespace CarSpace {
 
         public void Init(CarControl carctl) {
             carparent_ = carctl;
-            float meshDiameter_ = 0;
+            float meshDiameter = 0;
 
             MeshFilter mesh = wheelGraphic_.GetComponentInChildren<MeshFilter>();
             if (mesh != null)
             {
-                meshDiameter_ = getDiameter(mesh.mesh);
+                meshDiameter = getDiameter(mesh.mesh);
             }
 
             // PhysicsBody must hold a child named "<wheel>-col" with a SphereCollider, or the next
@@ -66,7 +66,7 @@ namespace CarSpace {
             mSkidPoint.localRotation = wheelGraphic_.localRotation;
 
             radius_ = collider_.radius;
-            wheelmeshradius_ = meshDiameter_ / 2;
+            wheelmeshradius_ = meshDiameter / 2;
 
             if (mMaxRadius < radius_) {
                 mMaxRadius = radius_;

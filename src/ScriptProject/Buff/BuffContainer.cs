@@ -74,8 +74,7 @@ namespace ScriptProject.Buff
 			mBuffDic.Clear();
 			
 			List<GroupBuff> _cache = new List<GroupBuff>(mBuffCache.Values);
-			int _cachecount = _cache.Count;
-			for (int i = _cachecount -1; i >= 0 ; i--)
+			for (int i = _cache.Count -1; i >= 0 ; i--)
 			{
 				_cache[i].Dispose();
 			}

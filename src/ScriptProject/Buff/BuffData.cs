@@ -122,10 +122,10 @@ namespace ScriptProject.Buff
             // buff is active.
             if (_effectkey.Equals(_key))
             {
-                GameObject _e = (GameObject)GameObject.Instantiate((UnityEngine.Object)_res);
-                _e.transform.SetParent(EffectRoot, false);
-                _e.name = Id.ToString();
-                Effectobject = _e;
+                GameObject _effectobj = (GameObject)GameObject.Instantiate((UnityEngine.Object)_res);
+                _effectobj.transform.SetParent(EffectRoot, false);
+                _effectobj.name = Id.ToString();
+                Effectobject = _effectobj;
                 Effectobject.SetActive(IntoEffect);
             }
             else if(Buffcfg.buff_audio_name.Equals(_key))
@@ -261,14 +261,14 @@ namespace ScriptProject.Buff
 			mTimer = 0;
 		}
 		
-		protected void ChoseValue(int _td)
+		protected void ChoseValue(int _sign)
 		{
 			// Applies the value times the stack count, e.g. sign -1 with 3 stacks and value 5
 			// changes the total by -15.
-			_td *= StackCount;
+			_sign *= StackCount;
 			for (int i = 0,j = Buffcfg.valuetypes.Length; i < j; i++)
 			{
-				ChangeTypeValue((BuffValueType)Buffcfg.valuetypes[i], _td*Buffcfg.values[i]);
+				ChangeTypeValue((BuffValueType)Buffcfg.valuetypes[i], _sign*Buffcfg.values[i]);
 			}
 		}
 		

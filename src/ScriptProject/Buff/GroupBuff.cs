@@ -45,8 +45,7 @@ namespace ScriptProject.Buff
 				mMaxLevel = NowBuff.Buffcfg.leveluplist.Length;
 				for (int i = 0; i < mMaxLevel; i++)
 				{
-					BuffData _level = new BuffData(NowBuff.Buffcfg.leveluplist[i], OwnerCar, _carid, _epoint, _valueobj, mMainPlayer);
-					mList.Add(_level);
+					mList.Add(new BuffData(NowBuff.Buffcfg.leveluplist[i], OwnerCar, _carid, _epoint, _valueobj, mMainPlayer));
 				}
 			}
 			// mMaxLevel is the highest index, so a buff with no level-up list has maximum level 0.
@@ -110,8 +109,7 @@ namespace ScriptProject.Buff
 			// extra.
 			for (int i = 0; i < mMaxLevel; i++)
 			{
-				BuffData _level = mList[i];
-				_level.SetPlusMaxTime(_plusMaxTime);
+				mList[i].SetPlusMaxTime(_plusMaxTime);
 			}
 		}
 

@@ -44,12 +44,11 @@ namespace ScriptProject.Car
             _carctl.MaxCircleNum = Mapdata.Map.Mapcfg.maxcircle;
             driverctl.Rig.mass = AIcfg.mass;
 
-            AICarCollision aiCar = PhysicsBody.gameObject.AddComponent<AICarCollision>();
-            aiCar.mCarctl = driverctl;
+            AICarCollision aiCollision = PhysicsBody.gameObject.AddComponent<AICarCollision>();
+            aiCollision.mCarctl = driverctl;
 
             SetCarLayer(gameObject.transform);
-            Renderer body = MeshObject.Find("body").GetComponent<Renderer>();
-            body.receiveShadows = true;
+            MeshObject.Find("body").GetComponent<Renderer>().receiveShadows = true;
 
             Rest();
         }

@@ -125,9 +125,9 @@ namespace ScriptProject.Car
             EffectRoot.rotation = MeshObject.rotation;
 
             //设置初始位置
-            MapPoint piont = Mapdata.Map.Startpoint[PlayerPos];
-            gameObject.transform.position = piont.position;
-            gameObject.transform.rotation = piont.rotation;
+            MapPoint point = Mapdata.Map.Startpoint[PlayerPos];
+            gameObject.transform.position = point.position;
+            gameObject.transform.rotation = point.rotation;
 
             //去掉阴影影响
             Renderer[] normalRenderers = gameObject.GetComponentsInChildren<Renderer>();
@@ -148,9 +148,9 @@ namespace ScriptProject.Car
         /// </summary>
         public virtual void Rest()
         {
-            MapPoint piont = Mapdata.Map.Startpoint[PlayerPos];
-            PhysicsBody.position = piont.position;
-            PhysicsBody.rotation = piont.rotation;
+            MapPoint point = Mapdata.Map.Startpoint[PlayerPos];
+            PhysicsBody.position = point.position;
+            PhysicsBody.rotation = point.rotation;
 
             mStartTime = 0;
             UseTime = 0;
@@ -167,8 +167,7 @@ namespace ScriptProject.Car
         {
             // Layer 8 is applied to the whole hierarchy, children included, by recursion.
             carTrans.gameObject.layer = 8;
-            int max = carTrans.childCount;
-            if (max > 0)
+            if (carTrans.childCount > 0)
             {
                 foreach (Transform node in carTrans)
                 {

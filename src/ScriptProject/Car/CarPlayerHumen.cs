@@ -72,40 +72,40 @@ namespace ScriptProject.Car
             }
 
             //构建基础物理信息
-            CarControl ctol = MeshObject.gameObject.AddComponent<CarControl>();
-            _carctl = ctol;
-            ctol.InitCML(Mapdata.Map.Waypoint);
-            ctol.SetData(GetData());
-            ctol.MaxCircleNum = Mapdata.Map.Mapcfg.maxcircle;
-            ctol.Rig.mass = Carruningcfg.mass;
-            ctol.Rig.maxAngularVelocity = Carruningcfg.maxav;
+            CarControl ctl = MeshObject.gameObject.AddComponent<CarControl>();
+            _carctl = ctl;
+            ctl.InitCML(Mapdata.Map.Waypoint);
+            ctl.SetData(GetData());
+            ctl.MaxCircleNum = Mapdata.Map.Mapcfg.maxcircle;
+            ctl.Rig.mass = Carruningcfg.mass;
+            ctl.Rig.maxAngularVelocity = Carruningcfg.maxav;
             Renderer body = MeshObject.Find("body").GetComponent<Renderer>();
             body.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On;
             body.receiveShadows = true;
             //碰撞回调
-            ctol.Script_Iterface = PhysicsBody.gameObject.AddComponent<ScriptInterfaceCollision>();
-            ctol.Script_Iterface.InitScript("ScriptProject.Car.ScriptCarControl");
+            ctl.Script_Iterface = PhysicsBody.gameObject.AddComponent<ScriptInterfaceCollision>();
+            ctl.Script_Iterface.InitScript("ScriptProject.Car.ScriptCarControl");
             // The script object created by name must be a ScriptCarControl, otherwise this cast
             // throws.
-            PlayerSCTL = (ScriptCarControl)ctol.Script_Iterface.ScriptObject;
+            PlayerSCTL = (ScriptCarControl)ctl.Script_Iterface.ScriptObject;
             PlayerSCTL.mPlayer = this;
-            PlayerSCTL.mCtl = ctol;
+            PlayerSCTL.mCtl = ctl;
 
             //构建更新文本
             PlayerMsgUpdt = MeshObject.gameObject.AddComponent<CarMessageUpdate>();
-            PlayerMsgUpdt.mCarctl = ctol;
+            PlayerMsgUpdt.mCarctl = ctl;
             PlayerMsgUpdt.mMaxcircle = Mapdata.Map.Mapcfg.maxcircle;
 
             //构建玩家视角
             GameObject camera = new GameObject("CarCamera");
-            Camera compoent = camera.AddComponent<Camera>();
-            compoent.farClipPlane = 350;
-            compoent.allowMSAA = false;
+            Camera cam = camera.AddComponent<Camera>();
+            cam.farClipPlane = 350;
+            cam.allowMSAA = false;
             // Every layer except layer 5 is rendered.
-            compoent.cullingMask = ~(1 << 5);
+            cam.cullingMask = ~(1 << 5);
 
             CarCam = camera.AddComponent<CarCamera>();
-            CarCam.SetPlayer(ctol, CarCameraSpace.CamerFollowType.kfollownormal);
+            CarCam.SetPlayer(ctl, CarCameraSpace.CamerFollowType.kfollownormal);
 
 
             SetCarLayer(gameObject.transform);
@@ -152,16 +152,16 @@ namespace ScriptProject.Car
             CarSpace.CarData data = new CarSpace.CarData();
             data.mId = Carruningcfg.id;
             data.mMaxGearNumber = Carruningcfg.max_g_num;
-            int lens = Carruningcfg.g_sp.Length;
-            data.mGearSpeeds = new float[lens];
-            for (int i = 0; i < lens; i++)
+            int length = Carruningcfg.g_sp.Length;
+            data.mGearSpeeds = new float[length];
+            for (int i = 0; i < length; i++)
             {
                 data.mGearSpeeds[i] = Carruningcfg.g_sp[i];
             }
 
-            lens = Carruningcfg.add_sp.Length;
-            data.mAddSpeeds = new float[lens];
-            for (int i = 0; i < lens; i++)
+            length = Carruningcfg.add_sp.Length;
+            data.mAddSpeeds = new float[length];
+            for (int i = 0; i < length; i++)
             {
                 data.mAddSpeeds[i] = Carruningcfg.add_sp[i];
             }
@@ -200,11 +200,11 @@ namespace ScriptProject.Car
             }
             // Bonuses add to the controller's talent fields, except nitrogen time, which replaces
             // the base time: base 3 plus talent 1.5 gives 4.5.
-            List<CarTalentData> temp = new List<CarTalentData>(property.talentList.Values);
-            int max = temp.Count;
+            List<CarTalentData> talents = new List<CarTalentData>(property.talentList.Values);
+            int max = talents.Count;
             for (int i = 0; i < max; i++)
             {
-                CarTalentData data = temp[i];
+                CarTalentData data = talents[i];
                 switch (data.type)
                 {
                     case TalentType.kMaxSpeed: _carctl.mTalentAddMaxsp += data.value; break;

@@ -23,13 +23,12 @@ namespace ScriptProject.Car
         /// <summary>
         /// Real time of the last hit that removed a stack, compared with the two-second window.
         /// </summary>
-        protected float mTimer = 0;
+        protected float mLastHitTime = 0;
         protected float mMaxTime = 2f;
 
         protected void Awake()
         {
-            var os = (Parent as ScriptInterfaceCollision);
-            os.AptCol = transform.Find("colBody").GetComponent<Collider>();
+            (Parent as ScriptInterfaceCollision).AptCol = transform.Find("colBody").GetComponent<Collider>();
             mPcarres = AppMain.Get<ConfigManager>().Get<AudioConfig>()[6].a_res_name;
             mPwallres = AppMain.Get<ConfigManager>().Get<AudioConfig>()[7].a_res_name;
             mPcarclip = (AudioClip)LoadAsset(mPcarres);
@@ -55,10 +54,10 @@ namespace ScriptProject.Car
         {
             // The scene buff loses one stack on a hit once the window has passed and a player is
             // linked.
-            if (Time.realtimeSinceStartup - mTimer > mMaxTime && mPlayer != null)
+            if (Time.realtimeSinceStartup - mLastHitTime > mMaxTime && mPlayer != null)
             {
                 //移除场景buff
-                mTimer = Time.realtimeSinceStartup;
+                mLastHitTime = Time.realtimeSinceStartup;
                 mPlayer.RemoveStack(mPlayer.Mapdata.SceneBuffid);
             }
 
