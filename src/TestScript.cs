@@ -17,10 +17,10 @@ public class TestScript : MonoBehaviour
 
     public CarCamera carcamera_;
     public Dropdown dropdownlist;
-    CarControl carcontrol_;
+    CarControl mCarControl;
     ExcelCarData mCarDatas;
     ExcelCarConfig mCarConfig;
-    int mid;
+    int mCarId;
     public CarCameraSpace.CamerFollowType Follownormal = CarCameraSpace.CamerFollowType.kfollownormal;
     object mScriptMain;
     void Awake()
@@ -48,44 +48,44 @@ public class TestScript : MonoBehaviour
 
     void RestCar()
     {
-        CarSpace.CarData cd = mCarDatas.GetCarData(mid);
-        GameObject Com = Instantiate(Resources.Load("Car/p_car_" + mid)) as GameObject;
+        CarSpace.CarData carData = mCarDatas.GetCarData(mCarId);
+        GameObject car = Instantiate(Resources.Load("Car/p_car_" + mCarId)) as GameObject;
         // If the prefab did not instantiate, return before the current car is touched, so the old
         // car stays driveable.
-        if (Com == null)
+        if (car == null)
         {
             return;
         }
-        if (carcontrol_ != null)
+        if (mCarControl != null)
         {
-            Com.transform.position = carcontrol_.transform.position;
-            Com.transform.rotation = carcontrol_.transform.rotation;
+            car.transform.position = mCarControl.transform.position;
+            car.transform.rotation = mCarControl.transform.rotation;
             // CarControl sits on the "Meshes" child, so the whole car is removed by destroying its
             // parent.
-            GameObject.Destroy(carcontrol_.transform.parent.gameObject);
+            GameObject.Destroy(mCarControl.transform.parent.gameObject);
 
         }
-        carcontrol_ = (Com.transform.Find("Meshes")).gameObject.AddComponent<CarControl>();
-        carcontrol_.SetData(cd);
-        carcontrol_.StartRun(true);
-        carcamera_.SetPlayer(carcontrol_, Follownormal);
+        mCarControl = (car.transform.Find("Meshes")).gameObject.AddComponent<CarControl>();
+        mCarControl.SetData(carData);
+        mCarControl.StartRun(true);
+        carcamera_.SetPlayer(mCarControl, Follownormal);
 
-        ExcelCarConfig.CarConfig cdcon = mCarConfig.GetCarConfig(mid);
-        if (cdcon != null)
+        ExcelCarConfig.CarConfig carConfig = mCarConfig.GetCarConfig(mCarId);
+        if (carConfig != null)
         {
-            GameObject Fx = Instantiate(Resources.Load("Effect/" + cdcon.e_car_b_name)) as GameObject;
-            if (Fx != null)
+            GameObject effect = Instantiate(Resources.Load("Effect/" + carConfig.e_car_b_name)) as GameObject;
+            if (effect != null)
             {
-                Fx.transform.SetParent(carcontrol_.transform);
-                Fx.transform.localPosition = Vector3.zero;
-                Fx.transform.localRotation = carcontrol_.transform.localRotation;
+                effect.transform.SetParent(mCarControl.transform);
+                effect.transform.localPosition = Vector3.zero;
+                effect.transform.localRotation = mCarControl.transform.localRotation;
             }
         }
     }
     public void CarDataChanged()
     {
         // Each dropdown option's text must be a plain integer car id, or int.Parse throws.
-        mid = int.Parse(dropdownlist.options[dropdownlist.value].text);
+        mCarId = int.Parse(dropdownlist.options[dropdownlist.value].text);
         RestCar();
     }
 
@@ -95,7 +95,6 @@ public class TestScript : MonoBehaviour
     public void ResetData()
     {
         mCarDatas = new ExcelCarData();
-        CarData cd = mCarDatas.GetCarData(mid);
-        carcontrol_.SetData(cd);
+        mCarControl.SetData(mCarDatas.GetCarData(mCarId));
     }
 }

@@ -17,11 +17,11 @@ public abstract class UIBase : BaseObject
         transform = Parent.transform;
         gameobject = transform.gameObject;
 
-        mstate = UIViewState.kuihide;
+        ViewState = UIViewState.kuihide;
     }
 
     #region 参数属性
-    public UIViewState mstate { get; protected set; }
+    public UIViewState ViewState { get; protected set; }
 
     public Transform transform { get; private set; }
     public GameObject gameobject { get; private set; }
@@ -114,13 +114,13 @@ public abstract class UIBase : BaseObject
 
     protected void OnShowAnimationEnd()
     {
-        mstate = UIViewState.kuishow;
+        ViewState = UIViewState.kuishow;
         AppMain.Get<DisPlayManager>().Show(gameobject.name);
     }
 
     protected void OnHideAnimationEnd()
     {
-        mstate = UIViewState.kuihide;
+        ViewState = UIViewState.kuihide;
         // Dispose runs before ClearGroup. ClearGroup still reads gameobject.name, and
         // GameObject.Destroy only takes effect later in the frame.
         if (mOnhiderelease) 

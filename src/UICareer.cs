@@ -104,7 +104,7 @@ public class UICareer : UIBase
 
             BackButtonObject = transform.Find("back");
             LockObject = BackButtonObject.Find("lock");
-            UnLockobject = BackButtonObject.Find("unlock");
+            UnLockObject = BackButtonObject.Find("unlock");
 
             BackButton = BackButtonObject.GetComponent<Button>();
 
@@ -116,7 +116,7 @@ public class UICareer : UIBase
             Aims = new AimObject[3];
             for (int i = 0; i < 3; i++)
             {
-                Aims[i] = new AimObject(UnLockobject.Find("aim" + i));
+                Aims[i] = new AimObject(UnLockObject.Find("aim" + i));
             }
         }
 
@@ -125,7 +125,7 @@ public class UICareer : UIBase
 
         private Transform BackButtonObject;
         private Transform LockObject;
-        private Transform UnLockobject;
+        private Transform UnLockObject;
 
         private AimObject[] Aims;
 
@@ -157,12 +157,12 @@ public class UICareer : UIBase
             if (!isUnLock)
             {
                 LockObject.gameObject.SetActive(true);
-                UnLockobject.gameObject.SetActive(false);
+                UnLockObject.gameObject.SetActive(false);
             }
             else
             {
                 LockObject.gameObject.SetActive(false);
-                UnLockobject.gameObject.SetActive(true);
+                UnLockObject.gameObject.SetActive(true);
 
                 SetSecondObjectUnLockData(newObjectConfig.id);
             }

@@ -47,11 +47,11 @@ public class UIEndGame : UIBase
             noGotObject.gameObject.SetActive(!got);
             if (isFirst)
             {
-                firstGot.gameObject.gameObject.SetActive(true);
+                firstGot.gameObject.SetActive(true);
             }
             else
             {
-                firstGot.gameObject.gameObject.SetActive(false);
+                firstGot.gameObject.SetActive(false);
             }
         }
     }
@@ -107,7 +107,7 @@ public class UIEndGame : UIBase
 
 
 
-    protected AudioClip mAdLevupclip = null;
+    protected AudioClip mLevupClip = null;
     protected string mLevupSound;
 
     protected const string spritesname = "ui_sprite_0420_2.prefab";
@@ -143,10 +143,9 @@ public class UIEndGame : UIBase
 
         pveObject = transform.Find("pve");
         aims = pveObject.Find("aim");
-        for (int I = 0; I < 3; ++I)
+        for (int i = 0; i < 3; ++i)
         {
-            AimStar aim = new AimStar(aims.Find($"aim{I}"));
-            aimArray[I] = aim;
+            aimArray[i] = new AimStar(aims.Find($"aim{i}"));
         }
 
         unlockObject = transform.Find("unlocktag");
@@ -166,18 +165,18 @@ public class UIEndGame : UIBase
     {
         var languageCfg = AppMain.Get<ConfigManager>().Get<LanguageConfig>();
         mMapName.text = languageCfg[mMap.Map.Mapcfg.mapname].context;
-        var winorlose = mMap.Self.IsFinished ? 1000 + mMap.Self.Carctl.NowRank : 1000;
-        var wolconfig = languageCfg[winorlose];
-        mWinOrLose.text = wolconfig != null ? wolconfig.context : "No String!";
+        var resultTextId = mMap.Self.IsFinished ? 1000 + mMap.Self.Carctl.NowRank : 1000;
+        var resultConfig = languageCfg[resultTextId];
+        mWinOrLose.text = resultConfig != null ? resultConfig.context : "No String!";
         if (mMap.Self.IsFinished)
         {
             var time = mMap.Self.UseTime;
-            var msec = time - (int)time;
-            var tsec = (int)(time - msec);
-            var Min = tsec / 60;
-            var Sec = tsec % 60;
-            var Msec = (int)(msec * 100);
-            mWinTime.text = string.Format("{0:d2}:{1:d2}:{2:d2}", Min, Sec, Msec);
+            var fraction = time - (int)time;
+            var wholeSeconds = (int)(time - fraction);
+            var minutes = wholeSeconds / 60;
+            var seconds = wholeSeconds % 60;
+            var hundredths = (int)(fraction * 100);
+            mWinTime.text = string.Format("{0:d2}:{1:d2}:{2:d2}", minutes, seconds, hundredths);
         }
         else
             mWinTime.text = "00:00:00";
@@ -191,10 +190,10 @@ public class UIEndGame : UIBase
         var pvpMapData = PlayerData.Pvp.GetPvpMapData(mMap.Map.MapId);
 
         float maxSpeed = mMap.Self.Carctl.GameMaxSpeed * 3.6f;
-        int hm = (int)maxSpeed;
-        int decm = (int)((maxSpeed - hm) * 100);
+        int wholeSpeed = (int)maxSpeed;
+        int speedDecimals = (int)((maxSpeed - wholeSpeed) * 100);
 
-        mTopSpeed.text = string.Format($"{hm}.<size=30>{decm:d2}</size>  km/h");
+        mTopSpeed.text = $"{wholeSpeed}.<size=30>{speedDecimals:d2}</size>  km/h";
         if (pvpMapData == null || pvpMapData.MaxSpeed > pvpMapData.LastMaxSpeed)
         {
             topSpeedRecord.gameObject.SetActive(true);
@@ -227,11 +226,11 @@ public class UIEndGame : UIBase
         if (PlayerData.Pvp.LastRank < PlayerData.Pvp.Rank)
         {
             mRankUp.gameObject.SetActive(true);
-            if (mAdLevupclip == null)
+            if (mLevupClip == null)
             {
-                mAdLevupclip = (AudioClip)LoadAsset(mLevupSound);
+                mLevupClip = (AudioClip)LoadAsset(mLevupSound);
             }
-            LitEngine.PlayAudioManager.PlaySound(mAdLevupclip);
+            LitEngine.PlayAudioManager.PlaySound(mLevupClip);
         }
         else
             mRankUp.gameObject.SetActive(false);
@@ -242,22 +241,22 @@ public class UIEndGame : UIBase
         pveObject.gameObject.SetActive(true);
         pvpObject.gameObject.SetActive(false);
         var map = (ScriptProject.Module.PveGameMapModule)mMap;
-        var star = PlayerData.Pve.GetSecondLevel(map.PveConfig.id);
-        var laststar = PlayerData.Pve.LastSmallPass;
+        var level = PlayerData.Pve.GetSecondLevel(map.PveConfig.id);
+        var lastLevel = PlayerData.Pve.LastSmallPass;
         var cfg = AppMain.Get<ConfigManager>().Get<PVESecondMapConfig>()[map.PveConfig.id];
         var gotStar = false;
-        var laststarget = false;
-        for (int I = 0; I < 3; ++I)
+        var lastGotStar = false;
+        for (int i = 0; i < 3; ++i)
         {
-            if (star != null)
+            if (level != null)
             {
-                gotStar = (star.Stars >> I & 1) == 1;
+                gotStar = (level.Stars >> i & 1) == 1;
             }
-            if (laststar != null)
+            if (lastLevel != null)
             {
-                laststarget = (laststar.Stars >> I & 1) == 1;
+                lastGotStar = (lastLevel.Stars >> i & 1) == 1;
             }
-            aimArray[I].SetGotStar(gotStar, cfg.typevalues[I], gotStar && !laststarget);
+            aimArray[i].SetGotStar(gotStar, cfg.typevalues[i], gotStar && !lastGotStar);
         }
 
         //解锁新车

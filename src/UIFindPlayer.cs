@@ -12,7 +12,7 @@ public class UIFindPlayer : UIBase
 {
     public static bool sDebugUI = false;
 
-    private Transform mSeraching;
+    private Transform mSearching;
     private Transform mFound;
     private Image mRankicon;
 
@@ -42,9 +42,9 @@ public class UIFindPlayer : UIBase
         sprites = ((GameObject)LoadAsset(spritesname)).GetComponent<SpriteArray>();
 
 
-        mSeraching = transform.Find("search");
+        mSearching = transform.Find("search");
         mFound = transform.Find("found");
-        mWaittime = mSeraching.Find("time").GetComponent<Text>();
+        mWaittime = mSearching.Find("time").GetComponent<Text>();
         mRankicon = transform.Find("rank").GetComponent<Image>();
         mDebugUI = transform.Find("DebugUI");
         mMapList = mDebugUI.Find("MapList").GetComponent<Dropdown>();
@@ -69,7 +69,7 @@ public class UIFindPlayer : UIBase
         {
             this.ReadCfg();
             mDebugUI.gameObject.SetActive(true);
-            mSeraching.gameObject.SetActive(false);
+            mSearching.gameObject.SetActive(false);
             mFound.gameObject.SetActive(true);
             mStep = 99;
         }
@@ -77,7 +77,7 @@ public class UIFindPlayer : UIBase
         {
             mStep = 0;
             mDebugUI.gameObject.SetActive(false);
-            mSeraching.gameObject.SetActive(true);
+            mSearching.gameObject.SetActive(true);
             mFound.gameObject.SetActive(false);
         }
 
@@ -91,7 +91,7 @@ public class UIFindPlayer : UIBase
                 mWaittime.text = mTimer.ToString();
                 if (mTimer < mMaxTime) return;
 
-                mSeraching.gameObject.SetActive(false);
+                mSearching.gameObject.SetActive(false);
                 mFound.gameObject.SetActive(true);
                 mTimer = 0;
                 mStep++;

@@ -52,13 +52,13 @@ public class UIGuide : UIBase
         if (currentGuide != null)
             currentGuide.Dispose();
         currentGuide = null;
-        var queueCout = guideQueue.Count;
-        if (queueCout > 0)
+        var queueCount = guideQueue.Count;
+        if (queueCount > 0)
         {
-            for (var I = queueCout - 1; I >= 0; --I)
+            for (var i = queueCount - 1; i >= 0; --i)
             {
-                guideQueue[I].Dispose();
-                guideQueue.RemoveAt(I);
+                guideQueue[i].Dispose();
+                guideQueue.RemoveAt(i);
             }
         }
 

@@ -65,13 +65,13 @@ public class UIInGame : UIBase
         mPlayer.PlayerMsgUpdt.powerEffect.SetActive(false);
 
         //能量条
-        Transform powerBarr = transform.Find("energybar");
-        powerBarr.gameObject.SetActive(true);
-        mPlayer.PlayerMsgUpdt.PowerBar = powerBarr.Find("bar").GetComponent<Image>();
+        Transform powerBar = transform.Find("energybar");
+        powerBar.gameObject.SetActive(true);
+        mPlayer.PlayerMsgUpdt.PowerBar = powerBar.Find("bar").GetComponent<Image>();
         mPlayer.PlayerMsgUpdt.PowerTag = new Image[3];
-        mPlayer.PlayerMsgUpdt.PowerTag[0] = powerBarr.Find("energy1").GetComponent<Image>();
-        mPlayer.PlayerMsgUpdt.PowerTag[1] = powerBarr.Find("energy2").GetComponent<Image>();
-        mPlayer.PlayerMsgUpdt.PowerTag[2] = powerBarr.Find("energy3").GetComponent<Image>();
+        mPlayer.PlayerMsgUpdt.PowerTag[0] = powerBar.Find("energy1").GetComponent<Image>();
+        mPlayer.PlayerMsgUpdt.PowerTag[1] = powerBar.Find("energy2").GetComponent<Image>();
+        mPlayer.PlayerMsgUpdt.PowerTag[2] = powerBar.Find("energy3").GetComponent<Image>();
         mPlayer.PlayerMsgUpdt.PowerBar.fillAmount = 0;
 
         // 路程条
@@ -93,7 +93,7 @@ public class UIInGame : UIBase
         Transform rivalTemp = mapBar.Find("rivaltemp");
         // The template stays hidden; only its clones are shown.
         rivalTemp.gameObject.SetActive(false);
-        Vector3 s = new Vector3(1, 1, 1);
+        Vector3 scale = Vector3.one;
         for(int i = 0; i < max; ++i)
         {
             if (mMap.Playerlist[i].Equals(mMap.Self))
@@ -107,7 +107,7 @@ public class UIInGame : UIBase
                 // to 1 because reparenting can change it.
                 newTrans.SetParent(rivalTemp.parent, true);
                 newTrans.position = rivalTemp.position;
-                newTrans.localScale = s;
+                newTrans.localScale = scale;
                 newTrans.gameObject.SetActive(true);
                 newTrans.name = i.ToString();
                 mPlayer.PlayerMsgUpdt.playersIcons[i] = new CarMessageUpdate.PlayerIleageIcon((RectTransform)newTrans, mMap.Playerlist[i].Carctl);

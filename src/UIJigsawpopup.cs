@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public partial class UIJigsawpopup : UIBase
 {
-    private Transform tempGird;
+    private Transform tempGrid;
     private Transform ViewContext;
     private UUICenterOnChild centerOnChild;
     private ScrollRect scrollRect;
@@ -25,8 +25,8 @@ public partial class UIJigsawpopup : UIBase
 
     protected void Awake()
     {
-        tempGird = transform.Find("temp");
-        tempGird.gameObject.SetActive(false);
+        tempGrid = transform.Find("temp");
+        tempGrid.gameObject.SetActive(false);
 
         centerOnChild = transform.Find("jigsawgrounp/Scroll View").GetComponent<UUICenterOnChild>();
         scrollRect = transform.Find("jigsawgrounp/Scroll View").GetComponent<ScrollRect>();
@@ -71,13 +71,13 @@ public partial class UIJigsawpopup : UIBase
             {
                 // Clones are registered in ItemCache right away. A child not created here would
                 // have no entry, and the lookup below would throw KeyNotFoundException.
-                obj = UnityEngine.Object.Instantiate(tempGird.gameObject).transform;
+                obj = UnityEngine.Object.Instantiate(tempGrid.gameObject).transform;
                 ItemCache.Add(obj, new PicGrid(obj, this));
 
-                obj.position = tempGird.position;
+                obj.position = tempGrid.position;
                 obj.gameObject.SetActive(true);
                 obj.SetParent(ViewContext, true);
-                obj.localScale = tempGird.localScale;
+                obj.localScale = tempGrid.localScale;
             }
 
             var grid = ItemCache[obj];
