@@ -35,8 +35,8 @@ public class AchievementManager : BaseManager {
         {
             AchievementConfig.ConfigData cfgData = dataList[i];
             AchievementObject obj = achievementDic[cfgData.id];
-            int min = cfgData.childen.Length;
-            for (int j = 0; j < min; j++)
+            int childCount = cfgData.childen.Length;
+            for (int j = 0; j < childCount; j++)
             {
                 int cid = cfgData.childen[j];
                 if (!achievementDic.ContainsKey(cid))
@@ -85,8 +85,8 @@ public class AchievementManager : BaseManager {
     {
         // Iterates over a copy of the lists, not over the dictionary directly.
         List<AchievementList> list = new List<AchievementList>(listDic.Values);
-        int min = list.Count;
-        for (int i = 0; i < min ; i++)
+        int count = list.Count;
+        for (int i = 0; i < count ; i++)
         {
             list[i].CalculationAchievement( _object);
         }

@@ -124,8 +124,7 @@ public sealed class AppMain {
     /// </summary>
     void InitAudioMix()
     {
-        Object obj = LoaderManager.LoadAsset("gameaudiomix.mixer");
-        AudioMixer mixer = (AudioMixer)obj;
+        AudioMixer mixer = (AudioMixer)LoaderManager.LoadAsset("gameaudiomix.mixer");
         // The mixer must have groups matching "backmusic" and "sound"; [0] takes the first match
         // and throws if there is none.
         PlayAudioManager.BackMusicMixer = mixer.FindMatchingGroups("backmusic")[0];

@@ -94,10 +94,10 @@ public abstract class BaseObject
     {
         if (TaskList != null)
         {
-            int mCount = TaskList.Count;
+            int count = TaskList.Count;
             // Walks backwards so a task that unregisters itself while disposing does not shift the
             // items still to visit.
-            for (int i = mCount - 1; i >= 0; --i)
+            for (int i = count - 1; i >= 0; --i)
             {
                 TaskList[i].Dispose();
             }
@@ -191,8 +191,8 @@ public abstract class BaseObject
         
         if (TaskList != null)
         {
-            int mCount = TaskList.Count;
-            for (int i = mCount - 1; i >= 0; --i)
+            int count = TaskList.Count;
+            for (int i = count - 1; i >= 0; --i)
             {
                 TaskList[i].Dispose();
             }

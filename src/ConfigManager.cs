@@ -56,8 +56,7 @@ public class ConfigManager : BaseManager
     {
         // Needs a parameterless constructor, which is why every table loads its file inside its
         // own constructor.
-        T mInstance = new T();
-        mMaps.Add(typeof(T), mInstance);
+        mMaps.Add(typeof(T), new T());
     }
 
     /// <summary>

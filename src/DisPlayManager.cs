@@ -18,8 +18,8 @@ public class DisPlayManager : BaseManager
 
         DisplayConfig cfg = AppMain.Get<ConfigManager>().Get<DisplayConfig>();
         List<DisplayConfig.ConfigData> lstCfg = cfg.Values;
-        int cout = lstCfg.Count;
-        for (int i = 0; i < cout; i++)
+        int count = lstCfg.Count;
+        for (int i = 0; i < count; i++)
         {
             DisplayConfig.ConfigData dt = lstCfg[i];
             // Dictionary.Add throws if two config rows share a showkey.
@@ -71,8 +71,7 @@ public class DisPlayManager : BaseManager
     {
         if (!groupList.ContainsKey(_groupKey)) return;
 
-        DisplayGroup group = groupList[_groupKey];
-        group.ShowAll();
+        groupList[_groupKey].ShowAll();
     }
 
     /// <summary>

@@ -28,8 +28,8 @@ public class ExcelCarConfig {
 			}
 			ms = new MemoryStream(_dataByte);
 			BinaryReader reader = new BinaryReader(ms);
-			int cou = reader.ReadInt32();
-			for (int i = 0; i < cou; i++)
+			int count = reader.ReadInt32();
+			for (int i = 0; i < count; i++)
 			{
 				CarConfig tconf = new CarConfig();
 				tconf.id = int.Parse(reader.ReadString());

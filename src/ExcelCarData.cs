@@ -26,8 +26,8 @@ public class ExcelCarData {
 			BinaryReader reader = new BinaryReader(ms);
 			// Layout: an Int32 record count, then per record the length-prefixed strings read in
 			// AddCarData's order, which must match the file exactly.
-			int cou = reader.ReadInt32();
-			for (int i = 0; i < cou; i++)
+			int count = reader.ReadInt32();
+			for (int i = 0; i < count; i++)
 			{
 				AddCarData(reader);
 			}
@@ -85,15 +85,13 @@ public class ExcelCarData {
 		cardata.mGearSpeeds = new float[cardata.mMaxGearNumber];
 		cardata.mAddSpeeds = new float[cardata.mMaxGearNumber];
 		#region 档位
-		string nGearSpeed = _reader.ReadString (); ;
-		string[] nGearSpeedArray = nGearSpeed.Split (',');
+		string[] nGearSpeedArray = _reader.ReadString ().Split (',');
 		for (int i = 0; i < cardata.mMaxGearNumber; i++) {
 			cardata.mGearSpeeds[i] = float.Parse(nGearSpeedArray[i], CultureInfo.InvariantCulture);
 		}
 		#endregion
 
-		string nAddSpeed = _reader.ReadString (); ;
-		string[] nAddSpeedArray = nAddSpeed.Split (',');
+		string[] nAddSpeedArray = _reader.ReadString ().Split (',');
 
         for (int i = 0; i < cardata.mMaxGearNumber; i++) {
             cardata.mAddSpeeds[i] = float.Parse(nAddSpeedArray[i], CultureInfo.InvariantCulture);

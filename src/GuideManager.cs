@@ -17,8 +17,8 @@ public class GuideManager : BaseManager
 
         GuideKeyConfig cfg = AppMain.Get<ConfigManager>().Get<GuideKeyConfig>();
         List<GuideKeyConfig.ConfigData> lstCfg = cfg.Values;
-        int cout = lstCfg.Count;
-        for (int i = 0; i < cout; i++)
+        int count = lstCfg.Count;
+        for (int i = 0; i < count; i++)
         {
             // One entry per keyname. Dictionary.Add throws on a duplicate keyname.
             uiGuideDic.Add(lstCfg[i].keyname, new GuideKeyDataObject(lstCfg[i]));
@@ -34,25 +34,24 @@ public class GuideManager : BaseManager
     {
         if (!uiGuideDic.ContainsKey(keyName)) return false;
         
-        GuideKeyDataObject guddata = uiGuideDic[keyName];
+        GuideKeyDataObject keyData = uiGuideDic[keyName];
 
-        bool Done = false;
+        bool shown = false;
 
-        int cout = guddata.guideList.Count;
-        for (int i = 0; i < cout; i++)
+        int count = keyData.guideList.Count;
+        for (int i = 0; i < count; i++)
         {
-            GuidDataObject gdata = guddata.guideList[i];
             // -1 tells the check to read the current value from player data.
-            if (CalculationOfGuideById(gdata, -1, newEndCall))
+            if (CalculationOfGuide(keyData.guideList[i], -1, newEndCall))
             {
-                Done = true;
+                shown = true;
             }
         }
             
-        return Done;
+        return shown;
     }
 
-    protected static bool CalculationOfGuideById( GuidDataObject _data, int tarValue, System.Action newEndCall = null)
+    protected static bool CalculationOfGuide( GuidDataObject _data, int tarValue, System.Action newEndCall = null)
     {
         if (_data == null) return false;
 
@@ -81,7 +80,7 @@ public class GuideManager : BaseManager
 
     static int GetValue(GuidValueType _vtype, int _value)
     {
-        int vale = 0;
+        int result = 0;
         switch (_vtype)
         {
             case GuidValueType.pvelevel:
@@ -89,18 +88,18 @@ public class GuideManager : BaseManager
                 // once. Otherwise it is 0.
                 SecondLevel level = PlayerData.Pve.GetSecondLevel(_value);
                 if (level != null && level.FinishedCount > 0)
-                    vale = _value;
+                    result = _value;
                 break;
             case GuidValueType.pvplevel:
-                vale = PlayerData.Pvp.Level;
+                result = PlayerData.Pvp.Level;
                 break;
             case GuidValueType.pvprank:
-                vale = PlayerData.Pvp.Rank;
+                result = PlayerData.Pvp.Rank;
                 break;
             default:
                 break;
         }
-        return vale;
+        return result;
     }
 
     /// <summary>

@@ -31,20 +31,19 @@ public class SDKTool
 		// Facebook init finishes later; OnInitComplete only logs the login and init state.
 		Facebook.Unity.FB.Init(OnInitComplete, OnHideUnity);
 
-		string k = "YOUR_APPSFLYER_DEV_KEY";
-		AppsFlyer.setAppsFlyerKey(k);
+		string appsFlyerDevKey = "YOUR_APPSFLYER_DEV_KEY";
+		AppsFlyer.setAppsFlyerKey(appsFlyerDevKey);
 		// The AppsFlyer app id is the package name.
 		AppsFlyer.setAppID(PackageName);//你的应用的包名。
-		AppsFlyer.init(k, "AppsFlyerTrackerCallbacks");
+		AppsFlyer.init(appsFlyerDevKey, "AppsFlyerTrackerCallbacks");
     }
 
     private static void OnInitComplete()
 	{
-		string logMessage = string.Format(
+		DLog.Log(string.Format(
 			"OnInitCompleteCalled IsLoggedIn='{0}' IsInitialized='{1}'",
 			FB.IsLoggedIn,
-			FB.IsInitialized);
-		DLog.Log(logMessage);
+			FB.IsInitialized));
 	}
 
 	private static void OnHideUnity(bool isGameShown)
@@ -55,9 +54,9 @@ public class SDKTool
 
     //Facebook
 
-    public static void FacebookEvent(string eventId,Dictionary<string,object> _parametrs)
+    public static void FacebookEvent(string eventId,Dictionary<string,object> _parameters)
 	{
-			FB.LogAppEvent(eventId, null, _parametrs);
+			FB.LogAppEvent(eventId, null, _parameters);
 	}
 
 	public static void AppsFlyerEvent(string eventId,string value)

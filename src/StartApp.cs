@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 public class StartApp : MonoBehaviour {
-	private const string gameTable = "VersionTable";
+	private const string versionTable = "VersionTable";
 	private const string BuglyAppIDForAndroid = "YOUR_BUGLY_APP_ID";
 	private const string BuglyAppKey = "YOUR_BUGLY_APP_KEY";
 
@@ -46,7 +46,7 @@ public class StartApp : MonoBehaviour {
 	/// path, so InitGame runs.
 	/// </summary>
 	bool CheckVersion() {
-		LitEngine.Data.DataTable vtable = LitEngine.Data.DataBase.Data.AddTable (gameTable);
+		LitEngine.Data.DataTable vtable = LitEngine.Data.DataBase.Data.AddTable (versionTable);
 		if (vtable == null ||
 		    vtable.TryGetAttribute<int> ("DataVersion") < DataVersion) {
 			LitEngine.Data.DataBase.Data.Clear ();

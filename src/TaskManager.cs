@@ -28,12 +28,12 @@ public class TaskManager : BaseManager
 
         for (int i = mTaskCount - 1; i >= 0; i--)
         {
-            TaskBase tmpTask = mTaskList[i];
-            tmpTask.Update();
+            TaskBase task = mTaskList[i];
+            task.Update();
 
-            if (tmpTask.IsDone)
+            if (task.IsDone)
             {
-                tmpTask.Dispose();
+                task.Dispose();
             }
         }
     }
@@ -50,14 +50,14 @@ public class TaskManager : BaseManager
         mTaskCount = mTaskList.Count;
     }
 
-    public void Remove(TaskBase newTask)
+    public void Remove(TaskBase _task)
     {
-        if (!mTaskList.Contains(newTask))
+        if (!mTaskList.Contains(_task))
         {
             return;
         }
 
-        mTaskList.Remove(newTask);
+        mTaskList.Remove(_task);
         mTaskCount = mTaskList.Count;
     }
 }

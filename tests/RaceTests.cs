@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The races (issue 4): PVP, PVE and keyboard driving through the start program, then the rules
+/// The races: PVP, PVE and keyboard driving through the start program, then the rules
 /// the races rest on.
 /// </summary>
 public class RaceTests : GameTest

@@ -19,8 +19,7 @@ namespace SDKToolSpace
 
 		public override string GetDeviceInfo()
 		{
-            string dStr = sdkScript.getDeviceId();
-            return dStr;
+            return sdkScript.getDeviceId();
         }
 		public override void Event(string eventId, string value)
 		{

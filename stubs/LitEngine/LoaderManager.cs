@@ -78,7 +78,7 @@ namespace LitEngine
             if (_t == null) return null;
             if (_type == typeof(GameObject)) return _t.gameObject;
             if (_type.IsInstanceOfType(_t)) return _t;
-            return typeof(Component).IsAssignableFrom(_type) ? (object)_t.GetComponent(_type) : null;
+            return typeof(Component).IsAssignableFrom(_type) ? _t.GetComponent(_type) : null;
         }
 
         #region views

@@ -20,11 +20,11 @@ namespace ScriptProject.DisplaySystem
 
         public int Count {get{return displayList.Count;}}
 
-        public void Add(DisplayBase _window)
+        public void Add(DisplayBase _display)
         {
             // Sets the back-reference so the display knows which group holds it.
-            _window.Owner = this;
-            displayList.Add(_window);
+            _display.Owner = this;
+            displayList.Add(_display);
         }
 
         public void Remove(DisplayBase _display)

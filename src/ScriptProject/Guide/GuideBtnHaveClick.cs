@@ -9,22 +9,22 @@ namespace ScriptProject.Guide
     public class GuideBtnHaveClick:GuideView
     {
         protected RectTransform btnObject;
-        protected Button btnCompent;
+        protected Button btnComponent;
 
         public GuideBtnHaveClick(UIGuide ui, Config.GuideConfig.ConfigData newData, System.Action newEndCall):base(ui,newData,newEndCall)
         {
         }
 
         /// <summary>
-        /// InitBtn must run first because it assigns btnCompent; it stays null when the target is
+        /// InitBtn must run first because it assigns btnComponent; it stays null when the target is
         /// not found.
         /// </summary>
         public override void Show()
         {
             base.Show();
             InitBtn();
-            if (btnCompent != null)
-                btnCompent.onClick.AddListener(BtnClick);
+            if (btnComponent != null)
+                btnComponent.onClick.AddListener(BtnClick);
         }
 
         /// <summary>
@@ -48,14 +48,14 @@ namespace ScriptProject.Guide
             btnObject.anchoredPosition = (targetObject.transform as RectTransform).anchoredPosition;
             btnObject.localScale = targetObject.transform.localScale;
             InitEffect(btnObject);
-            btnCompent = btnObject.GetComponent<Button>();
+            btnComponent = btnObject.GetComponent<Button>();
         }
 
         protected virtual void BtnClick()
         {
             // Clearing listeners after endCall stops a second click from ending the step again.
             endCall();
-            btnCompent.onClick.RemoveAllListeners();
+            btnComponent.onClick.RemoveAllListeners();
         }
 
         public override void Dispose()

@@ -19,13 +19,13 @@ namespace ScriptProject.Guide
         protected override void InitBtn()
         {
             base.InitBtn();
-            if (btnCompent == null) return;
-            int count = btnCompent.onClick.GetPersistentEventCount();
+            if (btnComponent == null) return;
+            int count = btnComponent.onClick.GetPersistentEventCount();
             for (int i = 0; i < count; i++)
             {
-                btnCompent.onClick.SetPersistentListenerState(i, UnityEventCallState.Off);
+                btnComponent.onClick.SetPersistentListenerState(i, UnityEventCallState.Off);
             }
-            btnCompent.onClick.RemoveAllListeners();
+            btnComponent.onClick.RemoveAllListeners();
         }
     }
 }

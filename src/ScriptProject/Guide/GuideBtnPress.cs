@@ -102,8 +102,7 @@ using ScriptProject.Task;
             InitBtn();
 
             // Ends the step after maxtime whether or not the buttons are held.
-            TaskWaitCall wait = new TaskWaitCall(guideData.maxtime, string.Empty, WaitEndCall);
-            wait.Start(this);
+            new TaskWaitCall(guideData.maxtime, string.Empty, WaitEndCall).Start(this);
         }
 
         protected virtual void InitBtn()

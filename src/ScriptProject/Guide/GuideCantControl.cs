@@ -21,8 +21,7 @@ namespace ScriptProject.Guide
             UiParent.mask.SetActive(true);
             UiParent.SetMaskColor(Color.clear);
 
-            TaskWaitCall wait = new TaskWaitCall(guideData.maxtime, "guideCantControl", WaitEndCall);
-            wait.Start(this);
+            new TaskWaitCall(guideData.maxtime, "guideCantControl", WaitEndCall).Start(this);
         }
 
         protected void WaitEndCall(string _key)

@@ -41,9 +41,9 @@ namespace ScriptProject.Guide
         public readonly GuideKeyConfig.ConfigData configData;
         public readonly List<GuidDataObject> guideList;
         
-        public GuideKeyDataObject(GuideKeyConfig.ConfigData _dadta)
+        public GuideKeyDataObject(GuideKeyConfig.ConfigData _data)
         {
-            this.configData = _dadta;
+            this.configData = _data;
             GuideConfig cfg = AppMain.Get<ConfigManager>().Get<GuideConfig>();
             int guideCount = configData.guideids.Length;
             guideList = new List<GuidDataObject>();

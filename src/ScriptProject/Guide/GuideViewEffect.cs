@@ -25,8 +25,8 @@ namespace ScriptProject.Guide
             // The child name "Guide-" plus the id marks the effect. If it already exists nothing
             // is added, so each target gets the effect once.
             string Goname = "Guide-" + guideData.id;
-            Transform guideObjet = targetObject.transform.Find(Goname);
-            if (guideObjet != null) return;
+            Transform guideObject = targetObject.transform.Find(Goname);
+            if (guideObject != null) return;
 
             GameObject icon = new GameObject(Goname);
             

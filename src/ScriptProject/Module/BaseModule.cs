@@ -62,14 +62,14 @@ namespace ScriptProject.Module
 			}
 
 			// LoadAsset records the name, so Dispose releases the clip later.
-			AudioClip _audio = (AudioClip)LoadAsset(_resname);
+			AudioClip clip = (AudioClip)LoadAsset(_resname);
 			// A failed load stores nothing, so PlaySound for that key does nothing.
-			if (_audio == null)
+			if (clip == null)
 			{
 				return;
 			}
 
-			mAudiosDic.Add(_key, _audio);
+			mAudiosDic.Add(_key, clip);
 		}
 
 		public virtual void PlaySound(string _key, bool _loop)

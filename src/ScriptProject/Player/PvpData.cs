@@ -182,13 +182,13 @@ namespace ScriptProject.Player
 			// 250, Xp 260 moves level 1 to level 3. An integralmax of 0 or less stops the loop.
 			while (IsLevelup())
 			{
-				LeveUp();
+				LevelUp();
 			}
 		}
 		/// <summary>
 		/// 升级
 		/// </summary>
-		void LeveUp()
+		void LevelUp()
 		{
 			Level++;
 			Rank = AppMain.Get<ConfigManager>().Get<Config.RankConfig>()[Level].rank;

@@ -11,10 +11,10 @@ namespace ScriptProject.Quest
 		/// </summary>
 		public static int GetAuxiliaryValue(int[] _values,AuxiliaryType _type)
 		{
-			int indexi = (int)_type;
-			if (_values == null || indexi >= _values.Length)
+			int index = (int)_type;
+			if (_values == null || index >= _values.Length)
 				return -1;
-			return _values[indexi];
+			return _values[index];
 		}
 
 		public static int GetValue(int _condition,int[] _values)

@@ -8,7 +8,7 @@ namespace ScriptProject.State
 	/// </summary>
 	public class FindPlatyerState : StateBase
 	{
-		protected string cUIFIle = "uifind.prefab";
+		protected string cUIFile = "uifind.prefab";
 		protected const string cScenename = "LoginScene";
 		protected string mAdclipname;
 		protected string mFoundclipname;
@@ -23,8 +23,8 @@ namespace ScriptProject.State
 
 			// The matchmaking UI is shown first and named in HideAll. Then hidden UIs are
 			// released.
-			AppMain.Get<UIManager>().Show(cUIFIle, true);
-			AppMain.Get<UIManager>().HideAll(cUIFIle);
+			AppMain.Get<UIManager>().Show(cUIFile, true);
+			AppMain.Get<UIManager>().HideAll(cUIFile);
 			AppMain.Get<UIManager>().ReleaseAllHide();
 			mAdclipname = AppMain.Get<ConfigManager>().Get<AudioConfig>()[9].a_res_name;
 			// The clip is only loaded here. It plays in Run, after loading has ended. A missing

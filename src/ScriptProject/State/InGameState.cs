@@ -24,7 +24,7 @@ namespace ScriptProject.State
 			// The first state data must be a GameMapBaseModule. Update and Dispose use it without
 			// checks.
 			mMapdata = GetData<ScriptProject.Module.GameMapBaseModule>(0);
-			LoadSceneAsync(mMapdata.Map.Mapcfg.mapscenefile, LoadSeneEnd);
+			LoadSceneAsync(mMapdata.Map.Mapcfg.mapscenefile, LoadSceneEnd);
 		}
 
 		public override void Update()
@@ -32,7 +32,7 @@ namespace ScriptProject.State
 			mMapdata.Update();
 		}
 
-		public void LoadSeneEnd()
+		public void LoadSceneEnd()
 		{
 			AppMain.Get<UIManager>().HideAll();
 			// The map is initialised only after the scene has loaded and the UIs are hidden.

@@ -5,7 +5,7 @@ namespace ScriptProject.State
 {
     public class LoginState : StateBase
     {
-		protected string cUIFIle = "uimain.prefab";
+		protected string cUIFile = "uimain.prefab";
 		protected const string cScenename = "LoginScene";
 		protected UnityEngine.AudioClip mAdclip;
 		public const string cBgMusic = "au_bgm_main.ogg";
@@ -28,33 +28,33 @@ namespace ScriptProject.State
 			switch (tag)
 			{
 				case "main":
-					cUIFIle = "uimain.prefab";
-					AppMain.Get<UIManager>().Show(cUIFIle, true);
+					cUIFile = "uimain.prefab";
+					AppMain.Get<UIManager>().Show(cUIFile, true);
 					break;
 				case "pve":
-					cUIFIle = "uicareer.prefab";
+					cUIFile = "uicareer.prefab";
 					// These casts need the shown UI to be of the named type.
-					var uiCareer = (UICareer)AppMain.Get<UIManager>().Show(cUIFIle, true);
+					var uiCareer = (UICareer)AppMain.Get<UIManager>().Show(cUIFile, true);
 					uiCareer.ShowSecondGroup(ScriptProject.Player.PlayerData.Pve.LastSelectMainPass);
 					break;
 				case "garage":
-					cUIFIle = "uigarage.prefab";
-					var uiGarage = (UIGarage)AppMain.Get<UIManager>().Show(cUIFIle, true);
+					cUIFile = "uigarage.prefab";
+					var uiGarage = (UIGarage)AppMain.Get<UIManager>().Show(cUIFile, true);
 					uiGarage.ShowCar(GetData<int>(1));
 					break;
 				case "pvp":
-					cUIFIle = "uimatch.prefab";
-					AppMain.Get<UIManager>().Show(cUIFIle, true);
+					cUIFile = "uimatch.prefab";
+					AppMain.Get<UIManager>().Show(cUIFile, true);
 					break;
 				default:
-					// An unknown or null tag reuses whatever cUIFIle holds, which is uimain.prefab
+					// An unknown or null tag reuses whatever cUIFile holds, which is uimain.prefab
 					// on a new instance.
-					AppMain.Get<UIManager>().Show(cUIFIle, true);
+					AppMain.Get<UIManager>().Show(cUIFile, true);
 					break;
 			}
 			// This runs after the chosen UI is shown, with that UI named, and before hidden UIs
 			// are released.
-			AppMain.Get<UIManager>().HideAll(cUIFIle);
+			AppMain.Get<UIManager>().HideAll(cUIFile);
 			AppMain.Get<UIManager>().ReleaseAllHide();
 		}
 

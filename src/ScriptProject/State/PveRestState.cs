@@ -37,8 +37,7 @@ namespace ScriptProject.State
 			// next state's data. Each restart gets a fresh module.
 			base.Run();
 			//实例化地图数据
-			var mapmodule = new PveGameMapModule(pveId);
-			AppMain.Get<StateManager>().ChangeState<ScriptProject.State.PVEInGameState>(mapmodule);
+			AppMain.Get<StateManager>().ChangeState<ScriptProject.State.PVEInGameState>(new PveGameMapModule(pveId));
 		}
 
 		void TaskCall(string taskKey)

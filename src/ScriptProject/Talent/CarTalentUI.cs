@@ -129,20 +129,20 @@ namespace ScriptProject.Talent
 
             if (!string.IsNullOrEmpty(talentBarName))
             {
-                Image images = t.Find(talentBarName).GetComponent<Image>();
+                Image barImage = t.Find(talentBarName).GetComponent<Image>();
                 //数据
                 float value = _talentData == null ? cfg.talentvalue : _talentData.value;
                 float maxValue = cfg.talentmaxvalue;
 
                 // Fill is the fraction of the maximum, clamped to 0..1. For example, value 30 with
                 // a maximum of 120 gives 0.25.
-                images.fillAmount = Mathf.Clamp01((float)value / (float)maxValue);
+                barImage.fillAmount = Mathf.Clamp01(value / maxValue);
             }
 
             if (!string.IsNullOrEmpty(talentIcon))
             {
-                Image icons = t.Find(talentIcon).GetComponent<Image>();
-                icons.sprite = sprites[cfg.spritename];
+                Image iconImage = t.Find(talentIcon).GetComponent<Image>();
+                iconImage.sprite = sprites[cfg.spritename];
             }
 
             if (!string.IsNullOrEmpty(talentName))
@@ -159,9 +159,8 @@ namespace ScriptProject.Talent
         {
             // The old instance is kept so it can be destroyed only after the new one is in place.
             Transform lastCar = nowCar;
-            string carname = CarPlayer.GetCarPfbName(nowCarId);
-            GameObject car = (GameObject)LoaderManager.LoadAsset(carname);
-            nowCar = GameObject.Instantiate(car).transform;
+            string pfbName = CarPlayer.GetCarPfbName(nowCarId);
+            nowCar = GameObject.Instantiate((GameObject)LoaderManager.LoadAsset(pfbName)).transform;
             nowCar.SetParent(carpoint);
             nowCar.localPosition = Vector3.zero;
             nowCar.localRotation = Quaternion.identity;

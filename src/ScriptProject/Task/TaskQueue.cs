@@ -38,8 +38,7 @@ namespace ScriptProject.Task
         // 执行一个队列，无需持有队列对象
         public static void RunQueue(BaseObject target, params TaskBase[] newTasks)
         {
-            TaskQueue tmpTask = new TaskQueue(newTasks);
-            tmpTask.Start(target);
+            new TaskQueue(newTasks).Start(target);
         }
 
         public override void Update()
