@@ -53,7 +53,7 @@ namespace ScriptProject.Buff
 			// are withdrawn.
 			for (int i = 0; i < _count; i++)
 			{
-				BuffList[i].SetEffectShow(i == 0 ? true:false);
+				BuffList[i].SetEffectShow(i == 0);
 			}
 		}
 		
